@@ -126,7 +126,7 @@ public class KillPlayerIfTouch:MonoBehaviour
 			// The 0.1 bias favours top or bottom over the sides when the normal is diagonal, so a
 			// corner landing counts as a stomp.
 			var dy=vd.y*vd.y+0.1f;
-			var kind=dx>dy ? (vd.x>0f ? KindCollision.right:KindCollision.left) :(vd.y<0 ? KindCollision.top:KindCollision.bottom);
+			var kind=dx>dy ? (vd.x>0f ? KindCollision.Droite:KindCollision.Gauche) :(vd.y<0 ? KindCollision.Haut:KindCollision.Bas);
 			Kill(kind,c);
 		}
 		else if(c.gameObject.layer==bubbleLayer)
@@ -159,7 +159,7 @@ public class KillPlayerIfTouch:MonoBehaviour
 		ManagerAch.instance.hitAnEnnemy();
 
 		// A Pierre enemy kills the hero even when landed on from above.
-		if(kind == KindCollision.top && sauterDessus && kindEnnemi!=KindEnnemy.Pierre)
+		if(kind == KindCollision.Haut && sauterDessus && kindEnnemi!=KindEnnemy.Pierre)
 		{
 			killEnnemi(c);
 		}

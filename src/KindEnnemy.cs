@@ -8,5 +8,6 @@ public enum KindEnnemy
 	Square,
 	Rectangle,
 	Vollant,
-	Pierre
+	Pierre,
+	Static
 }

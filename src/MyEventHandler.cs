@@ -105,7 +105,7 @@ public class MyEventHandler : AndroidPlugin.EventHandler
 		if (data.verified == ELLEDEX.PluginScriptBase.Instance.testInapp)
 			return;
 
-		ELLEDEX.PluginProps.InAppType t = data.purchaseState == "0" ? ELLEDEX.PluginProps.InAppType.InAppBuyed : (data.purchaseState == "2" ? ELLEDEX.PluginProps.InAppType.InAppRefunded : ELLEDEX.PluginProps.InAppType.InAppFailed);
+		ELLEDEX.PluginProps.InAppType t = data.purchaseState == "0" ? ELLEDEX.PluginProps.InAppType.InAppBuyed : (data.purchaseState == "2" ? ELLEDEX.PluginProps.InAppType.InAppRefound : ELLEDEX.PluginProps.InAppType.InAppFailed);
 		bool success = t == ELLEDEX.PluginProps.InAppType.InAppBuyed;
 	
 		ELLEDEX.PluginScriptBase.Instance.transaction (success, t, data.productId);

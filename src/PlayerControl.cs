@@ -617,7 +617,7 @@ public class PlayerControl : MonoBehaviour
 			}
 			return true;
 		}
-		else if (kind == KindCollectible.Heart)
+		else if (kind == KindCollectible.Life)
 		{
 			if (playerHealth.heart >= playerHealth.maxHeart)
 			{

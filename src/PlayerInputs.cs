@@ -1,5 +1,4 @@
 using UnityEngine;
-using Chronos;
 
 public class PlayerInputs : MonoBehaviour {
 	

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Chronos;
 using MM.Utils;
 
 public class PlayerVisual : MonoBehaviour {

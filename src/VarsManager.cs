@@ -1,6 +1,4 @@
 using UnityEngine;
-using MM.PluginScripts.ICS;
-using MM.PluginScripts;
 using MM.Utils;
 
 /// <summary>

@@ -90,6 +90,10 @@ namespace UnityEngine
 			Screen.EngineReset();
 			PlayerPrefs.EngineReset();
 			MM.Utils.Timer.EngineReset();
+			MM.Managers.TextManager.EngineReset();
+			ELLEDEX.Managers.IOS.IOSLocalNotifManager.EngineReset();
+			AndroidPlugin.GameServices.EngineReset();
+			AndroidPlugin.Inapp.EngineReset();
 		}
 
 		public static void RegisterScene(string name, int index, Action build) { scenes.Add(new Scene { name = name, index = index, build = build }); }
