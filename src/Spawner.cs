@@ -385,7 +385,7 @@ public class Spawner : MonoBehaviour
             k.immortel = true;
         }
 
-        if (v.t == KindEnnemy.Fleche)
+        if (v.t == KindEnnemy.Triangle)
         {
             k.life = 0;
 
@@ -606,7 +606,7 @@ public class Spawner : MonoBehaviour
         {
             // Static objects are only placed once and get no Position, so the method then returns
             // null.
-            if (p == null || p.mode == MoveProperty.Mode.STATIC)
+            if (p == null || p.mode == ModeMove.None)
             {
                 Position.positionne(g, x, y, z);
                 return null;
@@ -695,4 +695,95 @@ public class Spawner : MonoBehaviour
         // Null is returned when no sprite has that name.
         return null;
     }
+    #region pool
+    // Free copies per pooled prefab, and the prefab each copy came from. These statics outlive a
+    // scene: copies a scene change destroyed read as null and are dropped.
+    static Dictionary<GameObject, List<GameObject>> pool = new Dictionary<GameObject, List<GameObject>>();
+    static Dictionary<GameObject, GameObject> pooledFrom = new Dictionary<GameObject, GameObject>();
+
+    /// <summary>
+    /// Makes the prefab pooled and builds count inactive copies ahead of use.
+    /// </summary>
+    public static void InitPrefab(GameObject prefab, int count)
+    {
+        dropDead();
+        if (!pool.ContainsKey(prefab))
+            pool[prefab] = new List<GameObject>();
+        for (int i = 0; i < count; i++)
+        {
+            GameObject g = newCopy(prefab);
+            g.SetActive(false);
+            pool[prefab].Add(g);
+        }
+    }
+
+    /// <summary>
+    /// An active copy: a free one from the pool, or a new one that can go back to it.
+    /// </summary>
+    public static GameObject Instantiate(GameObject prefab)
+    {
+        List<GameObject> free;
+        if (!pool.TryGetValue(prefab, out free))
+            pool[prefab] = free = new List<GameObject>();
+        while (free.Count > 0)
+        {
+            GameObject g = free[free.Count - 1];
+            free.RemoveAt(free.Count - 1);
+            if (g != null)
+            {
+                g.SetActive(true);
+                return g;
+            }
+        }
+        return newCopy(prefab);
+    }
+
+    /// <summary>
+    /// A pooled copy is deactivated and detached at once, so a loop over its old parent's children
+    /// sees it gone; anything else is destroyed.
+    /// </summary>
+    public static void Destroy(GameObject go)
+    {
+        GameObject prefab;
+        if (go == null)
+            return;
+        if (!pooledFrom.TryGetValue(go, out prefab) || !pool.ContainsKey(prefab))
+        {
+            Object.Destroy(go);
+            return;
+        }
+        if (pool[prefab].Contains(go))
+            return;
+        go.SetActive(false);
+        go.transform.parent = null;
+        pool[prefab].Add(go);
+    }
+
+    static GameObject newCopy(GameObject prefab)
+    {
+        GameObject g = (GameObject)Object.Instantiate(prefab);
+        pooledFrom[g] = prefab;
+        return g;
+    }
+
+    static void dropDead()
+    {
+        var dead = new List<GameObject>();
+        foreach (var p in pool)
+        {
+            if (p.Key == null)
+                dead.Add(p.Key);
+            else
+                p.Value.RemoveAll(g => g == null);
+        }
+        foreach (var g in dead)
+            pool.Remove(g);
+        dead.Clear();
+        foreach (var g in pooledFrom.Keys)
+            if (g == null)
+                dead.Add(g);
+        foreach (var g in dead)
+            pooledFrom.Remove(g);
+    }
+    #endregion
 }

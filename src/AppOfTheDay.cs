@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Home screen's app-of-the-day button: hidden until the plugin reports an offer ready.
+/// </summary>
+public class AppOfTheDay : MonoBehaviour
+{
+	public GameObject button;
+	public string key;
+
+	public void AppOfTheDayReady(string _key)
+	{
+		key = _key;
+		NGUITools.SetActive(button, true);
+	}
+}
