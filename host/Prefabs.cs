@@ -115,6 +115,7 @@ public static class Prefabs
 			hat.GetComponent<Rigidbody2D>().mass = 0.1f;
 			Collectible c = hat.AddComponent<Collectible>();
 			c.kind = KindCollectible.Hat;
+			c.chapeauID = h;
 			c.enabled = false;
 			return hat;
 		}).ToArray();
