@@ -175,6 +175,7 @@ public static class Scenes
 			c.btnRight = HomeBtn(cs, BH.CharacterRight);
 			c.buttonBuy = HomeBtn(cs, BH.ShopCara);
 			c.btnPlay = HomeBtn(cs, BH.ClickCharacterNext);
+			(c.labelNeedFindHat = Obj("labelNeedFindHat", cs, false)).AddComponent<UILabel>().text = "Stomp the enemy wearing this hat to find it";
 		}));
 		HomeBtn(cs, BH.Back);
 

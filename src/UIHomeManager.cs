@@ -93,8 +93,8 @@ public class UIHomeManager : MonoBehaviour
 			playTween(shown, true);
 		}
 		GlobalManager.Instance.currentHomeRoot = root;
-		// The coin counter shows on the screens where refreshCoins swaps number and infinity.
-		UIRootCommonManager.Instance.showCoins(root == GlobalEnums.enumHomeRoot.Shop || root == GlobalEnums.enumHomeRoot.LevelSelection || root == GlobalEnums.enumHomeRoot.CharacterSelection || root == GlobalEnums.enumHomeRoot.DialogShop);
+		// The coin counter shows on the home screen and where refreshCoins swaps number and infinity.
+		UIRootCommonManager.Instance.showCoins(root == GlobalEnums.enumHomeRoot.Home || root == GlobalEnums.enumHomeRoot.Shop || root == GlobalEnums.enumHomeRoot.LevelSelection || root == GlobalEnums.enumHomeRoot.CharacterSelection || root == GlobalEnums.enumHomeRoot.DialogShop);
 		UIRootCommonManager.Instance.refreshCoins();
 	}
 
