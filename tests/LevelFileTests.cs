@@ -74,4 +74,30 @@ public class LevelFileTests
 		Assert.Throws<EndOfStreamException>(() => Load(data.Take(data.Length - 4).ToArray()));
 		Assert.Throws<EndOfStreamException>(() => Load(new byte[2]));
 	}
+
+	[Fact]
+	public void OlderVersionsLackTheTileGroupAndSwitchTimerAndShippedLevelsLoad()
+	{
+		foreach (int version in new[] { 0, 1 })
+		{
+			var stream = new MemoryStream();
+			using (var w = new RawWriter(stream))
+			{
+				BBA_LevelData.Version = version; // what an older editor wrote: header then blocks
+				w.WriteInt32(version); w.WriteLString("old"); w.WriteInt32(1); w.WriteInt32(0); w.WriteInt32(1);
+				var b = new BBA_Bloc { kind = BBA_Bloc.WALL, switchTimer = 4 };
+				b.tiles = new[] { new Tile { x = 1, width = 1, height = 1, group = 3 } };
+				b.OnSave(w);
+			}
+			var loaded = Load(stream.ToArray()).blocs[0];
+			Assert.Equal(0, loaded.tiles[0].group);
+			Assert.Equal(version == 0 ? 10 : 4, loaded.switchTimer); // 10 the default
+		}
+		foreach (string f in new[] { "01_01", "01_02" })
+		{
+			var level = Load(Resources.Load<TextAsset>("Levels/All_Levels_Final/" + f + ".level").bytes);
+			Assert.InRange(BBA_LevelData.Version, 0, 2);
+			Assert.Contains(level.blocs, b => b.kind == BBA_Bloc.THE_END);
+		}
+	}
 }

@@ -49,12 +49,15 @@ namespace ELLEDEX
 		public void changeDefaultPub(int id) { Record("changeDefaultPub", id); defaultPub = id; }
 		public void track(string page) => Record("track", page);
 
-		// The cloud is the game-services app state slot 0: what was saved last comes back on initCloud.
+		// The cloud is the game-services app state slot 0: what was saved last comes back after initCloud,
+		// a frame later as a service's answer would (the caller starts before the menus exist).
 		public void initCloud()
 		{
 			Record("initCloud");
-			if (AndroidPlugin.GameServices.AppState.saved.TryGetValue(0, out byte[] d)) CloudData?.Invoke((byte[])d.Clone());
+			if (AndroidPlugin.GameServices.AppState.saved.TryGetValue(0, out byte[] d)) StartCoroutine(Answer((byte[])d.Clone()));
 		}
+
+		System.Collections.IEnumerator Answer(byte[] d) { yield return null; CloudData?.Invoke(d); }
 
 		public void saveDataForCloud(byte[] data, int length)
 		{
