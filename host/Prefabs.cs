@@ -18,8 +18,9 @@ public static class Prefabs
 	static Dictionary<string, Sprite> sprites;
 
 	// Skins and hats of the shop (ids "bba_shop_" + these); a hat's name is the chapeauID its enemy drops.
-	public static readonly string[] skins = Enumerable.Range(1, 20).Select(i => "skin_" + i.ToString("00"))
-		.Concat(Enumerable.Range(1, 8).Select(i => "chapeau_" + i)).ToArray();
+	// Lettered, as ShopManager.getItemTitle strips "_1", "_2", "_3" from an id to make its text key.
+	public static readonly string[] skins = Enumerable.Range(0, 20).Select(i => "skin_" + (char)('a' + i))
+		.Concat(Enumerable.Range(0, 8).Select(i => "chapeau_" + (char)('a' + i))).ToArray();
 	public static readonly string[] hats = skins.Where(s => s.StartsWith("chapeau_")).ToArray();
 
 	// Every sound name the code plays, the numbered enemy hits built from their prefix, and the enemies' death sound.
@@ -115,6 +116,7 @@ public static class Prefabs
 			hat.GetComponent<Rigidbody2D>().mass = 0.1f;
 			Collectible c = hat.AddComponent<Collectible>();
 			c.kind = KindCollectible.Hat;
+			c.chapeauID = h;
 			c.enabled = false;
 			return hat;
 		}).ToArray();

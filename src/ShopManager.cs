@@ -194,7 +194,9 @@ public class ShopManager : MonoBehaviour
                     case ELLEDEX.PluginProps.InAppType.InAppRefound:
 						VarsManager.Instance.setInApp(identifierLower,false);
 						VarsManager.Track("InApp/Refund/" + identifierLower);
-                        break;
+						// Ends here: going on below would mark the item bought and the ads paid again.
+						RefundedAndroidInApp();
+                        return;
                     default:
                         Debug.Log("INAPP FAILED");
                         return;

@@ -32,6 +32,13 @@ static class Game
 		return Start(() => { SecurePrefs.SetInt("FIRSTTIME", 0); before?.Invoke(); });
 	}
 
+	/// <summary>The game closed and opened again: a fresh world on the same prefs file.</summary>
+	public static string Restart()
+	{
+		string p = PlayerPrefs.path;
+		return Start(() => PlayerPrefs.path = p);
+	}
+
 	/// <summary>Runs host command lines and returns what the host printed.</summary>
 	public static string Do(params string[] lines)
 	{
