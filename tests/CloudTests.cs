@@ -45,8 +45,8 @@ public class CloudTests
 	[Fact]
 	public void StreamMergesIntoLessProgressAndNeverLowersMore()
 	{
-		Game.StartAgain(() => Progress(800, 1, 3, "bba_shop_skin_03", 0, 2, ACH.Buy_a_skin));
-		VarsManager.Instance.setChapeauDispo("bba_shop_chapeau_2");
+		Game.StartAgain(() => Progress(800, 1, 3, "bba_shop_skin_c", 0, 2, ACH.Buy_a_skin));
+		VarsManager.Instance.setChapeauDispo("bba_shop_chapeau_b");
 		byte[] saved = CloudManagerBBA.instance.streamAllDatasToBytes();
 		string text = Encoding.UTF8.GetString(saved);
 		Assert.EndsWith("|800|1|3|" + ManagerAch.instance.getAchsForCloud(), text);
@@ -56,17 +56,17 @@ public class CloudTests
 		CloudManagerBBA.instance.unstreamAndUpdateDatasByte(saved);
 		VarsManager v = VarsManager.Instance;
 		Assert.Equal((800, 1, 3), (v.getCoins(), v.getMaxPack(), v.getMaxLevel()));
-		Assert.Equal(1, SecurePrefs.GetInt("bba_shop_skin_03"));
-		Assert.True(v.isChapeauDispo("bba_shop_chapeau_2") && v.hasKey(0, 2) && Ach(ACH.Buy_a_skin));
+		Assert.Equal(1, SecurePrefs.GetInt("bba_shop_skin_c"));
+		Assert.True(v.isChapeauDispo("bba_shop_chapeau_b") && v.hasKey(0, 2) && Ach(ACH.Buy_a_skin));
 		Assert.False(VarsManager.FIRSTTIME);
 
 		// Into a world with more: nothing held goes, nothing goes down.
-		Game.StartAgain(() => Progress(5000, 2, 5, "bba_shop_skin_01", 1, 0, ACH.Make_A_Combo));
+		Game.StartAgain(() => Progress(5000, 2, 5, "bba_shop_skin_a", 1, 0, ACH.Make_A_Combo));
 		CloudManagerBBA.instance.unstreamAndUpdateDatasByte(saved);
 		v = VarsManager.Instance;
 		Assert.Equal((5000, 2, 5), (v.getCoins(), v.getMaxPack(), v.getMaxLevel()));
-		Assert.Equal(1, SecurePrefs.GetInt("bba_shop_skin_01"));
-		Assert.Equal(1, SecurePrefs.GetInt("bba_shop_skin_03"));
+		Assert.Equal(1, SecurePrefs.GetInt("bba_shop_skin_a"));
+		Assert.Equal(1, SecurePrefs.GetInt("bba_shop_skin_c"));
 		Assert.True(v.hasKey(1, 0) && v.hasKey(0, 2) && Ach(ACH.Make_A_Combo) && Ach(ACH.Buy_a_skin));
 	}
 

@@ -51,12 +51,12 @@ public class HomeTests
 	[Fact]
 	public void SkinSelectionSavesOwnedSkinAndOffersBuyForLockedOnes()
 	{
-		Game.StartAgain(() => SecurePrefs.SetInt("bba_shop_skin_02", 1));
+		Game.StartAgain(() => SecurePrefs.SetInt("bba_shop_skin_b", 1));
 		Game.Do("tap Play", "tap MenuLevel#1");
 		string s = Game.Do("tap CharacterRight", "tap CharacterRight", "show");
 		Assert.Contains("labelTitle: Skin 2", s);
 		Assert.Contains("ClickCharacterNext", s);
-		Assert.Equal("skin_02", SecurePrefs.GetString("selectedSkin"));
+		Assert.Equal("skin_b", SecurePrefs.GetString("selectedSkin"));
 
 		s = Game.Do("tap CharacterRight", "show");
 		Assert.Contains("labelTitle: Skin 3", s);
