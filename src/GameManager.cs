@@ -355,14 +355,14 @@ public class GameManager : MonoBehaviour {
         if (!ending)
         {
             for (int i = 0; i < ennemyBulletTransform.childCount; i++) {
-                // Each pool child holds its behaviour on its first child; enemy bullets are also
-                // read as PlayerBullet here.
-                ennemyBulletTransform.transform.GetChild(i).GetChild(0).GetComponent<PlayerBullet>().pausePhysic(true);
+                // Bullets hold their behaviour on the pooled object itself (artefacts on its first
+                // child); enemy bullets are also read as PlayerBullet here.
+                ennemyBulletTransform.transform.GetChild(i).GetComponent<PlayerBullet>().pausePhysic(true);
             }
 
             for (int i = 0; i < playerBulletTransform.childCount; i++)
             {
-                playerBulletTransform.transform.GetChild(i).GetChild(0).GetComponent<PlayerBullet>().pausePhysic(true);
+                playerBulletTransform.transform.GetChild(i).GetComponent<PlayerBullet>().pausePhysic(true);
             }
 
             for (int i = 0; i < GameManager.instance.artefactParent.childCount; i++)
@@ -389,12 +389,12 @@ public class GameManager : MonoBehaviour {
         PlayerControl.instance.pausePhysic(false);
 
         for (int i = 0; i < ennemyBulletTransform.childCount; i++) {
-            ennemyBulletTransform.transform.GetChild(i).GetChild(0).GetComponent<PlayerBullet>().pausePhysic(false);
+            ennemyBulletTransform.transform.GetChild(i).GetComponent<PlayerBullet>().pausePhysic(false);
         }
 
         for (int i = 0; i < playerBulletTransform.childCount; i++)
         {
-            playerBulletTransform.transform.GetChild(i).GetChild(0).GetComponent<PlayerBullet>().pausePhysic(false);
+            playerBulletTransform.transform.GetChild(i).GetComponent<PlayerBullet>().pausePhysic(false);
         }
 
         for (int i = 0; i < GameManager.instance.artefactParent.childCount; i++)
