@@ -17,8 +17,7 @@ public class AchievementTests
 		Assert.Contains("Achievements.unlock|Finish_a_level_without_shooting", GS.calls);
 
 		// The next run loads them and reports them again once signed in.
-		string prefs = PlayerPrefs.path;
-		Game.Start(() => PlayerPrefs.path = prefs);
+		Game.Restart();
 		Assert.True(Has(ACH.Jump_100_times));
 		Assert.DoesNotContain("Achievements.unlock|Jump_100_times", GS.calls);
 		Game.Do("tap GameService", "tap ConnectGameService");

@@ -11,11 +11,12 @@ using UnityEngine;
 static class Game
 {
 	/// <summary>Starts the game up to the home screen; `before` may set saved prefs first (a later run).</summary>
-	public static string Start(Action before = null)
+	public static string Start(Action before = null, string prefs = null)
 	{
 		Engine.Reset();
 		Debug.enabled = false;
-		PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
+		if (prefs == null && PlayerPrefs.path.Contains("game-test-")) File.Delete(PlayerPrefs.path);
+		PlayerPrefs.path = prefs ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
 		// The banner's queue is static game state that would otherwise outlive the previous test's world.
 		typeof(FishScroll).GetField("queue", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Stack());
 		typeof(FishScroll).GetField("actualString", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
@@ -35,8 +36,7 @@ static class Game
 	/// <summary>The game closed and opened again: a fresh world on the same prefs file.</summary>
 	public static string Restart()
 	{
-		string p = PlayerPrefs.path;
-		return Start(() => PlayerPrefs.path = p);
+		return Start(null, PlayerPrefs.path);
 	}
 
 	/// <summary>Runs host command lines and returns what the host printed.</summary>
