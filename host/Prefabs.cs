@@ -112,9 +112,9 @@ public static class Prefabs
 			hat.GetComponent<BoxCollider2D>().offset = new Vector2(0.3f, 0.3f);
 			hat.GetComponent<BoxCollider2D>().enabled = false;
 			hat.AddComponent<Rigidbody2D>().isKinematic = true;
-			hat.GetComponent<Rigidbody2D>().mass = 0.1f;
 			Collectible c = hat.AddComponent<Collectible>();
 			c.kind = KindCollectible.Hat;
+			c.chapeauID = h;
 			c.enabled = false;
 			return hat;
 		}).ToArray();

@@ -18,6 +18,8 @@ public static class Scenes
 		Engine.RegisterScene("Loading", 2, Loading);
 		Engine.RegisterScene("game", 3, Game);
 		using (Engine.Assets()) Prefabs.Build();
+		// The project's collision matrix: bubbles (the hero's and the enemies') pass through one another.
+		Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("playerBullet"), LayerMask.NameToLayer("playerBullet"));
 	}
 
 	// ---- building blocks ----

@@ -16,6 +16,9 @@ namespace UnityEngine
 		static readonly List<(Collider2D a, Collider2D b)> found = new List<(Collider2D, Collider2D)>();
 		static readonly List<(float area, Collider2D a, Collider2D b)> solid = new List<(float, Collider2D, Collider2D)>();
 		static readonly Comparison<Collider2D> byX0 = (p, q) => p.x0 != q.x0 ? p.x0.CompareTo(q.x0) : p.id.CompareTo(q.id);
+		static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>(); // the project's layer collision matrix
+
+		public static void IgnoreLayerCollision(int layer1, int layer2) { ignored.Add((Math.Min(layer1, layer2), Math.Max(layer1, layer2))); }
 
 		internal static void EngineReset()
 		{
@@ -132,6 +135,7 @@ namespace UnityEngine
 		static void Test(Collider2D a, Collider2D b, float m)
 		{
 			if (ReferenceEquals(a.body, b.body) || a.y0 > b.y1 + m || b.y0 > a.y1 + m) return;
+			if (ignored.Contains((Math.Min(a.go.layer, b.go.layer), Math.Max(a.go.layer, b.go.layer)))) return;
 			found.Add(a.id < b.id ? (a, b) : (b, a));
 		}
 
