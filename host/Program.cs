@@ -25,6 +25,7 @@ public static class Host
 	/// <summary>Registers scenes and prefabs, loads scene 0 and runs until the home screen is up.</summary>
 	public static void Start(TextWriter o)
 	{
+		fingers.Clear();
 		Scenes.Register();
 		Application.LoadLevel(0);
 		for (int i = 0; i < 100 && Application.loadedLevelName != "Home"; i++) Engine.Frame();
@@ -50,8 +51,8 @@ public static class Host
 			switch (a[0])
 			{
 			case "tap": g.SendMessage("OnPress", true); g.SendMessage("OnPress", false); g.SendMessage("OnClick"); break;
-			case "press": g.SendMessage("OnPress", true); break;
-			case "release": g.SendMessage("OnPress", false); break;
+			case "press": g.SendMessage("OnPress", true); Hold(g, true); break;
+			case "release": g.SendMessage("OnPress", false); Hold(g, false); break;
 			case "drag": g.SendMessage("OnPress", true); g.SendMessage("OnDrag", new Vector2(F(a[2]), F(a[3]))); g.SendMessage("OnPress", false); break;
 			case "slide":
 				if (g.GetComponent<UISlider>() == null) { o.WriteLine(a[1] + " is not a slider"); return true; }
@@ -74,6 +75,18 @@ public static class Host
 		}
 		Errors(o);
 		return true;
+	}
+
+	static readonly Dictionary<GameObject, Vector2> fingers = new Dictionary<GameObject, Vector2>();
+
+	// A finger kept on an on-screen control: HUDButton polls the touches every frame, as on the device.
+	static void Hold(GameObject g, bool down)
+	{
+		HUDButton b = g.GetComponent<HUDButton>();
+		if (b == null || b.uicam == null) return;
+		if (down) fingers[g] = b.uicam.WorldToScreenPoint(g.transform.position);
+		else fingers.Remove(g);
+		Input.touches = fingers.Where(f => f.Key).Select((f, i) => new Touch { position = f.Value, fingerId = i }).ToArray();
 	}
 
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

@@ -102,6 +102,8 @@ public static class Scenes
 		GameObject c = Obj("Camera", root);
 		c.layer = root.layer;
 		cam = c.AddComponent<Camera>();
+		// One UI unit a screen pixel: the root's 720 units fill the screen's height.
+		cam.orthographicSize = 360f;
 		return root;
 	}
 
