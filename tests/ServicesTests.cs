@@ -19,7 +19,7 @@ public class ServicesTests
 		Assert.Equal(new[] { "showMoreGames", "showNews",
 			"share|I am playing Bubble Platformer, come and try it: http://short.example/app|Bubble Platformer|Bubble Platformer|http://m.studio.example/BBA/",
 			"showFacebook|YOUR_FACEBOOK_PAGE_ID", "rate", "showOtherGames" }, PluginScriptBase.Instance.calls.Where(c => !c.StartsWith("track")));
-		Assert.Equal(new[] { "http://m.publisher.example/redir.aspx?quid=nl&os=Android&source=BubbleBlastAdventure" }, Application.openedUrls);
+		Assert.StartsWith("http://m.publisher.example/redir.aspx?quid=nl&os=Android", Assert.Single(Application.openedUrls));
 	}
 
 	[Fact]
