@@ -368,7 +368,7 @@ public class Spawner : MonoBehaviour
 
         KillPlayerIfTouch k = c.GetComponentInChildren<KillPlayerIfTouch>();
 
-        // For most enemies the sub-kind is the life count; Rectangle, Pierre and Fleche override
+        // For most enemies the sub-kind is the life count; Rectangle, Pierre and Triangle override
         // its meaning below.
         k.life = v.subKindEnnemy;
         k.has_chapeau = (v.chapeauID == 0 ? false : true);
