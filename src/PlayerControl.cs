@@ -682,9 +682,8 @@ public class PlayerControl : MonoBehaviour
 
 	public void removeAllArtefacts()
 	{
-		// This counts up while the children are destroyed. Every child is reached only if
-		// Spawner.Destroy leaves the child order unchanged.
-		for (int i = 0; i < artefactsPlayerTransform.childCount; ++i)
+		// Spawner.Destroy detaches a pooled child at once, so this counts down.
+		for (int i = artefactsPlayerTransform.childCount - 1; i >= 0; --i)
 		{
 			Spawner.Destroy(artefactsPlayerTransform.GetChild(i).gameObject);
 		}
