@@ -6,11 +6,9 @@ using UnityEngine;
 public class AppOfTheDay : MonoBehaviour
 {
 	public GameObject button;
-	public string key;
 
-	public void AppOfTheDayReady(string _key)
+	public void AppOfTheDayReady(string key)
 	{
-		key = _key;
 		NGUITools.SetActive(button, true);
 	}
 }
