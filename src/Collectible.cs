@@ -18,13 +18,12 @@ public class Collectible : MonoBehaviour
 	{
 		// A pooled coin comes back through here, so it can be taken again.
 		taken = false;
-		if (nalive != null)
-			nalive[(int)kind]++;
+		nalive[(int)kind]++;
 	}
 
 	void OnDisable()
 	{
-		if (nalive != null && nalive[(int)kind] > 0)
+		if (nalive[(int)kind] > 0)
 			nalive[(int)kind]--;
 	}
 
