@@ -5,9 +5,9 @@ using UnityEngine;
 /// </summary>
 public static class SpawnerExtensions
 {
-	public static void InitPrefab(this GameObject prefab, int count = 0)
+	public static void InitPrefab(this GameObject prefab)
 	{
-		Spawner.InitPrefab(prefab, count);
+		Spawner.InitPrefab(prefab, 0);
 	}
 
 	public static GameObject Instantiate(this GameObject prefab)
