@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds the prefabs Spawner copies for the level, such as the plain sprite of every tile.
+/// Holds the plain sprite prefab that Spawner copies for every tile of the level.
 /// </summary>
 public class SpawnerInstantitate : MonoBehaviour
 {
