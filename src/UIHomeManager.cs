@@ -33,7 +33,6 @@ public class UIHomeManager : MonoBehaviour
 	void Start()
 	{
 		SoundManager.Instance.PlayMusic("music_menu_loop_fadeout2");
-		UIRootCommonManager.Instance.refreshCoins();
 	}
 
 	void Update()
