@@ -9,23 +9,8 @@ public class CheckPoint : MonoBehaviour
 	public int number;
 	// Set on the hidden start point that Spawner.Spawn makes.
 	public bool thatsAllFolks;
-	public Sprite on;
-	public Sprite off;
 
-	SpriteRenderer sr;
 	bool passed;
-
-	void Start()
-	{
-		sr = GetComponent<SpriteRenderer>();
-		if (sr == null)
-			return;
-		if (on == null && Spawner.instance != null)
-			on = Spawner.instance.SpriteBy("checkpoint");
-		if (off == null && Spawner.instance != null)
-			off = Spawner.instance.SpriteBy("checkpoint_off");
-		sr.sprite = off;
-	}
 
 	void OnTriggerEnter2D(Collider2D c)
 	{
@@ -43,7 +28,7 @@ public class CheckPoint : MonoBehaviour
 			return;
 		passed = true;
 		GameManager.instance.setLastCheckPoint(this, false);
-		if (sr != null)
-			sr.sprite = on;
+		// The prefab shows it unlit; the lit sprite is among the level's.
+		GetComponent<SpriteRenderer>().sprite = Spawner.instance.SpriteBy("checkpoint");
 	}
 }
