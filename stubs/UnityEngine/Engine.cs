@@ -13,10 +13,8 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float fixedDeltaTime { get; } = 0.02f;
 		public static float realtimeSinceStartup { get; internal set; }
-		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; internal set; }
 	}
 
@@ -24,7 +22,6 @@ namespace UnityEngine
 	{
 		internal readonly Coroutine waiter = new Coroutine();
 		public bool isDone { get { return waiter.done; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
 	}
 
 	public static class Application
@@ -40,7 +37,6 @@ namespace UnityEngine
 		public static void LoadLevel(string name) { Engine.RequestLoad(name, -1); }
 		public static void LoadLevel(int index) { Engine.RequestLoad(null, index); }
 		public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestLoad(name, -1); }
-		public static AsyncOperation LoadLevelAsync(int index) { return Engine.RequestLoad(null, index); }
 		public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
 		public static void OpenURL(string url) { openedUrls.Add(url); Debug.Log("Application.OpenURL " + url); }
 
@@ -120,9 +116,8 @@ namespace UnityEngine
 		public static void Frame(float dt = 0.02f)
 		{
 			Time.frameCount++;
-			Time.unscaledDeltaTime = dt;
 			Time.realtimeSinceStartup += dt;
-			float target = Time.time + dt * Time.timeScale;
+			float target = Time.time + dt;
 			ProcessStarts();
 			while (fixedTime + Time.fixedDeltaTime <= target + 1e-5f)
 			{
@@ -134,7 +129,7 @@ namespace UnityEngine
 				Physics2D.Step(Time.fixedDeltaTime);
 			}
 			Time.time = target;
-			Time.deltaTime = dt * Time.timeScale;
+			Time.deltaTime = dt;
 			ProcessStarts();
 			Broadcast("Update");
 			ResumeCoroutines(false);
@@ -230,11 +225,6 @@ namespace UnityEngine
 				if (result is IEnumerator routine && !mb.destroyed) mb.StartCoroutine(routine);
 			}
 			catch (Exception e) { Report(e); }
-		}
-
-		public static void SendTo(Component c, string message, object arg = null)
-		{
-			if (c is MonoBehaviour mb && !mb.destroyed) Call(mb, message, arg);
 		}
 
 		internal static void Report(Exception e)

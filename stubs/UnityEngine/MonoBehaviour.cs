@@ -35,8 +35,6 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(string methodName) { foreach (var c in coroutines.ToArray()) if (c.methodName == methodName) c.Stop(); }
-		public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines.ToArray()) if (c.stack.Contains(routine)) c.Stop(); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
 		public void StopAllCoroutines() { foreach (var c in coroutines.ToArray()) c.Stop(); }
 
 		public static void print(object message) { Debug.Log(message); }
