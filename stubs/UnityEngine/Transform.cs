@@ -24,7 +24,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return lp; } set { lp = value; Touch(); } }
 		public Quaternion localRotation { get { return lr; } set { lr = value; Touch(); } }
 		public Vector3 localScale { get { return ls; } set { ls = value; Touch(); } }
-		public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
@@ -36,11 +35,8 @@ namespace UnityEngine
 			get { return parentT is null ? lr : parentT.rotation * lr; }
 			set { localRotation = parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Vector3 lossyScale { get { return parentT is null ? ls : Vector3.Scale(parentT.lossyScale, ls); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
 		public Transform root { get { return parentT is null ? this : parentT.root; } }
@@ -76,7 +72,6 @@ namespace UnityEngine
 			Vector3 v = lp + lr * Vector3.Scale(ls, p);
 			return parentT is null ? v : parentT.TransformPoint(v);
 		}
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			if (!(parentT is null)) p = parentT.InverseTransformPoint(p);
@@ -91,14 +86,12 @@ namespace UnityEngine
 			position = point + q * (position - point);
 			rotation = q * rotation;
 		}
-		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) { Turn(Quaternion.Euler(eulers), relativeTo); }
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) { Turn(Quaternion.AngleAxis(angle, axis), relativeTo); }
-		void Turn(Quaternion q, Space relativeTo)
+		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
 		{
+			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			if (relativeTo == Space.Self) localRotation = lr * q;
 			else rotation = q * rotation;
 		}
-		public void Translate(Vector3 delta) { position += rotation * delta; }
 
 		/// <summary>A child by name, or a path of names separated by '/'.</summary>
 		public Transform Find(string path)
