@@ -273,9 +273,9 @@ public static class Scenes
 			s.positionnalSound = Prefabs.sound;
 			s.pic = Prefabs.pic;
 			s.ennemis = Prefabs.enemies;
-			s.materialWall = new PhysicsMaterial2D { name = "wall", friction = 0f };
+			s.materialWall = new PhysicsMaterial2D { name = "wall" };
 			s.materialPlateforme = new PhysicsMaterial2D { name = "platform" };
-			s.materialPorte = new PhysicsMaterial2D { name = "door", friction = 0f };
+			s.materialPorte = new PhysicsMaterial2D { name = "door" };
 			s.spriteMaterial = new Material { name = "sprites" };
 			s.sprites = Prefabs.tileSprites;
 		});

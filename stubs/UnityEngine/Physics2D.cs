@@ -35,23 +35,21 @@ namespace UnityEngine
 			{
 				if (!c.Live || (layerMask & (1 << c.go.layer)) == 0) continue;
 				c.UpdateBox();
-				float tin = 0, tout = distance; int axis = -1;
-				if (!Slab(origin.x, d.x, c.x0, c.x1, 0, ref tin, ref tout, ref axis) || !Slab(origin.y, d.y, c.y0, c.y1, 1, ref tin, ref tout, ref axis) || tin >= best) continue;
+				float tin = 0, tout = distance;
+				if (!Slab(origin.x, d.x, c.x0, c.x1, ref tin, ref tout) || !Slab(origin.y, d.y, c.y0, c.y1, ref tin, ref tout) || tin >= best) continue;
 				best = tin;
-				hit.collider = c; hit.distance = tin; hit.point = origin + d * tin;
+				hit.collider = c; hit.point = origin + d * tin;
 				hit.fraction = distance > 0 ? tin / distance : 0;
-				// A ray starting inside gets the normal opposite to its direction.
-				hit.normal = axis == 0 ? new Vector2(-Mathf.Sign(d.x), 0) : axis == 1 ? new Vector2(0, -Mathf.Sign(d.y)) : -d;
 			}
 			return hit;
 		}
 
-		static bool Slab(float o, float d, float lo, float hi, int ax, ref float tin, ref float tout, ref int axis)
+		static bool Slab(float o, float d, float lo, float hi, ref float tin, ref float tout)
 		{
 			if (d == 0) return o >= lo && o <= hi;
 			float t0 = (lo - o) / d, t1 = (hi - o) / d;
 			if (t0 > t1) { var s = t0; t0 = t1; t1 = s; }
-			if (t0 > tin) { tin = t0; axis = ax; }
+			if (t0 > tin) tin = t0;
 			if (t1 < tout) tout = t1;
 			return tin <= tout;
 		}
@@ -166,18 +164,12 @@ namespace UnityEngine
 				float x0 = Math.Max(self.x0, other.x0), x1 = Math.Min(self.x1, other.x1), y0 = Math.Max(self.y0, other.y0), y1 = Math.Min(self.y1, other.y1);
 				// The normal points from other toward self along the axis of least overlap.
 				Vector2 n = x1 - x0 < y1 - y0 ? new Vector2(self.x0 + self.x1 < other.x0 + other.x1 ? -1 : 1, 0) : new Vector2(0, self.y0 + self.y1 < other.y0 + other.y1 ? -1 : 1);
-				arg = new Collision2D
-				{
-					collider = other, rigidbody = other.body, relativeVelocity = Vel(other.body) - Vel(self.body),
-					contacts = exit ? new ContactPoint2D[0] : new[] { new ContactPoint2D { point = new Vector2((x0 + x1) / 2, (y0 + y1) / 2), normal = n } }
-				};
+				arg = new Collision2D { collider = other, contacts = exit ? new ContactPoint2D[0] : new[] { new ContactPoint2D { normal = n } } };
 			}
 			var g = self.go;
 			g.SendMessage(m, arg);
 			var bg = self.body is null ? null : self.body.go;
 			if (!(bg is null) && !ReferenceEquals(bg, g)) bg.SendMessage(m, arg);
 		}
-
-		static Vector2 Vel(Rigidbody2D r) { return r is null ? Vector2.zero : r.velocity; }
 	}
 }

@@ -24,34 +24,25 @@ namespace UnityEngine
 		public void AddForceAtPosition(Vector2 f, Vector2 position) { force += f; }
 	}
 
-	public class PhysicsMaterial2D : Object
-	{
-		public float friction = 0.4f, bounciness;
-	}
+	public class PhysicsMaterial2D : Object { }
 
 	public struct RaycastHit2D
 	{
 		public Collider2D collider;
-		public Vector2 point, normal;
-		public float fraction, distance;
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-		public static implicit operator bool(RaycastHit2D h) { return h.collider != null; }
+		public Vector2 point;
+		public float fraction;
 	}
 
 	public struct ContactPoint2D
 	{
-		public Vector2 point, normal;
+		public Vector2 normal;
 	}
 
 	/// <summary>A solid contact as seen by one object: everything here describes the other one.</summary>
 	public class Collision2D
 	{
 		public Collider2D collider;
-		public Rigidbody2D rigidbody;
 		public ContactPoint2D[] contacts;
-		public Vector2 relativeVelocity;
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
 	}
 }
