@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.AudioClip, AudioSource and AudioRolloffMode: playback state over real time, no sound.
 namespace UnityEngine
 {
-    public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+    public enum AudioRolloffMode { Logarithmic, Linear }
 
     public class AudioClip : Object
     {
@@ -24,11 +24,6 @@ namespace UnityEngine
         float Elapsed => playing ? pos + (Now - since) * pitch : pos;
 
         public bool isPlaying => playing && clip != null && (loop || Elapsed < clip.length);
-        public float time
-        {
-            get { float l = clip != null ? clip.length : 0f, t = Elapsed; return l <= 0f ? 0f : loop ? t % l : Mathf.Min(t, l); }
-            set { pos = value; since = Now; }
-        }
 
         // Play resumes a paused source, else starts the clip over; a disabled source or one without a clip stays silent
         public void Play()
@@ -39,6 +34,5 @@ namespace UnityEngine
         }
         public void Stop() { playing = paused = false; pos = 0f; }
         public void Pause() { if (isPlaying) { pos = Elapsed; playing = false; paused = true; } }
-        public void UnPause() { if (paused) { since = Now; playing = true; paused = false; } }
     }
 }

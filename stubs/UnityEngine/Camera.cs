@@ -5,14 +5,10 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
-        public float orthographicSize = 5f, nearClipPlane = 0.3f, farClipPlane = 1000f;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public int cullingMask = -1;
+        public float orthographicSize = 5f, nearClipPlane = 0.3f;
 
-        // enabled cameras on active objects; main is the first of them tagged MainCamera
-        public static Camera[] allCameras => Array.FindAll(FindObjectsOfType<Camera>(), c => c.isActiveAndEnabled);
-        public static Camera main => Array.Find(allCameras, c => c.CompareTag("MainCamera"));
+        // the first enabled camera on an active object tagged MainCamera
+        public static Camera main => Array.Find(FindObjectsOfType<Camera>(), c => c.isActiveAndEnabled && c.CompareTag("MainCamera"));
 
         public Rect pixelRect => new Rect(0, 0, Screen.width, Screen.height);
         public float aspect => pixelRect.width / pixelRect.height;

@@ -6,7 +6,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, ETC_RGB4 = 34 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ETC_RGB4 = 34 }
 
     public class Texture2D : Object
     {
@@ -71,12 +71,7 @@ namespace UnityEngine
         }
     }
 
-    public class Material : Object
-    {
-        public Color color = Color.white;
-        public Material() { }
-        public Material(Material source) { name = source.name; color = source.color; }
-    }
+    public class Material : Object { }
 
     public class Renderer : Component
     {
@@ -86,7 +81,6 @@ namespace UnityEngine
         public string sortingLayerName { get => SortingLayer.IDToName(sortingLayerID); set => sortingLayerID = SortingLayer.NameToID(value); }
         public Material material { get => mat; set => mat = value; }
         public Material sharedMaterial { get => mat; set => mat = value; }
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
@@ -94,7 +88,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
 
         // the sprite's local box carried through the transform (position, rotation, scale)
         public override Bounds bounds
@@ -123,14 +116,7 @@ namespace UnityEngine
         public Mesh sharedMesh;
     }
 
-    public struct Color32
-    {
-        public byte r, g, b, a;
-        public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        static byte B(float f) => (byte)Math.Round(Mathf.Clamp01(f) * 255f);
-        public static implicit operator Color32(Color c) => new Color32(B(c.r), B(c.g), B(c.b), B(c.a));
-        public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
-    }
+    public struct Color32 { }
 
     public class Mesh : Object
     {
@@ -147,6 +133,5 @@ namespace UnityEngine
         public bool isPaused => paused;
         public void Play() { playing = true; paused = false; }
         public void Pause() { if (playing) { playing = false; paused = true; } }
-        public void Stop() { playing = paused = false; }
     }
 }

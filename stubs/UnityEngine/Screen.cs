@@ -5,8 +5,7 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
-        public static float dpi { get; set; } = 160f;
 
-        internal static void EngineReset() { width = 1280; height = 720; dpi = 160f; }
+        internal static void EngineReset() { width = 1280; height = 720; }
     }
 }
