@@ -86,7 +86,7 @@ public static class Host
 		if (b == null || b.uicam == null) return;
 		if (down) fingers[g] = b.uicam.WorldToScreenPoint(g.transform.position);
 		else fingers.Remove(g);
-		Input.touches = fingers.Where(f => f.Key).Select((f, i) => new Touch { position = f.Value, fingerId = i }).ToArray();
+		Input.touches = fingers.Where(f => f.Key).Select(f => new Touch { position = f.Value }).ToArray();
 	}
 
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

@@ -35,18 +35,7 @@ namespace UnityEngine
             }
         }
 
-        public int value;
-        public static implicit operator int(LayerMask m) => m.value;
-        public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-
         public static int NameToLayer(string layerName) => Array.IndexOf(Names, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? Names[layer] ?? "" : "";
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (var n in layerNames) { int i = NameToLayer(n); if (i >= 0) m |= 1 << i; }
-            return m;
-        }
     }
 
     public struct SortingLayer
