@@ -9,8 +9,6 @@ public abstract class UITweener : MonoBehaviour
 	float factor, direction = 1f, startTime;
 	bool started;
 
-	public float tweenFactor { get { return factor; } set { factor = Mathf.Clamp01(value); } }
-
 	// Applies the value at f (0 = from, 1 = to).
 	protected abstract void Sample(float f);
 
@@ -41,7 +39,6 @@ public abstract class UITweener : MonoBehaviour
 
 	public void Play(bool forward) { direction = forward ? 1f : -1f; enabled = true; }
 	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
 }
 
 public class TweenPosition : UITweener

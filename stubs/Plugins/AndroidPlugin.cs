@@ -69,10 +69,9 @@ namespace AndroidPlugin
 
 		public static class Achievements
 		{
-			public class Achievement { public string id; public bool unlocked; }
+			public class Achievement { }
 			public static void show() => Record("Achievements.show");
 			public static void unlock(string id) => Record("Achievements.unlock", id);
-			public static void increment(string id, int steps) => Record("Achievements.increment", id, steps);
 		}
 
 		public static class Leaderboards
@@ -87,7 +86,7 @@ namespace AndroidPlugin
 
 			public class Quest
 			{
-				public enum State { UPCOMING = 1, OPEN = 2, ACCEPTED = 3, COMPLETED = 4, EXPIRED = 5, FAILED = 6 }
+				public enum State { ACCEPTED = 3, COMPLETED = 4 }
 				public string id, name, description;
 				public State state;
 				public long acceptedTimeStamp, startTimeStamp, endTimeStamp;
@@ -98,7 +97,7 @@ namespace AndroidPlugin
 
 			public class Milestone
 			{
-				public enum State { NOT_STARTED = 1, NOT_COMPLETED = 2, COMPLETED_NOT_CLAIMED = 3, CLAIMED = 4 }
+				public enum State { COMPLETED_NOT_CLAIMED = 3, CLAIMED = 4 }
 				public State state;
 				public string eventId, milestoneId;
 				public long currentProgress, targetProgress;
@@ -128,7 +127,7 @@ namespace AndroidPlugin
 
 		public static class Requests
 		{
-			public enum Type { TYPE_GIFT = 1, TYPE_WISH = 2 }
+			public enum Type { TYPE_GIFT = 1 }
 			public class GameRequest { public string requestId; public bool mine; public byte[] data; }
 
 			public static void showInbox() => Record("Requests.showInbox");
@@ -158,7 +157,7 @@ namespace AndroidPlugin
 
 		public static class Events
 		{
-			public class Event { public string eventId; public long value; }
+			public class Event { }
 		}
 	}
 

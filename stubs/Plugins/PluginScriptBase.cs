@@ -14,8 +14,6 @@ namespace ELLEDEX
 		public List<InApp> listInApp = new List<InApp>();
 		public List<string> listLeaderboards = new List<string>();
 		public List<string> calls = new List<string>();
-		public bool pubShown;
-		public int defaultPub;
 
 		public event Action<byte[]> CloudData;
 		public event Action<bool, InAppType, string> InAppTransaction;
@@ -44,9 +42,9 @@ namespace ELLEDEX
 		public void showPromo() => Record("showPromo");
 		public void startAsk4Rate() => Record("startAsk4Rate");
 		public void showAsk4Rate() => Record("showAsk4Rate");
-		public void showPub() { Record("showPub"); pubShown = true; }
-		public void hidePub() { Record("hidePub"); pubShown = false; }
-		public void changeDefaultPub(int id) { Record("changeDefaultPub", id); defaultPub = id; }
+		public void showPub() => Record("showPub");
+		public void hidePub() => Record("hidePub");
+		public void changeDefaultPub(int id) => Record("changeDefaultPub", id);
 		public void track(string page) => Record("track", page);
 
 		// The cloud is the game-services app state slot 0: what was saved last comes back after initCloud,
