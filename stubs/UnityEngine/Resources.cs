@@ -27,7 +27,6 @@ namespace UnityEngine
     {
         public byte[] bytes { get; }
         public TextAsset(byte[] bytes) { this.bytes = bytes; }
-        public TextAsset(string text = "") : this(Encoding.UTF8.GetBytes(text)) { }
         public string text => Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF');
         public override string ToString() => text;
     }
