@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UITweener, TweenPosition, TweenScale and TweenAlpha: linear tweens advanced in Update by scaled time.
+// Stand-in for NGUI's UITweener, TweenPosition, TweenScale and TweenAlpha: linear tweens advanced in Update by game time.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour

@@ -19,7 +19,7 @@ namespace UnityEngine
         bool playing, paused;
         float pos, since; // position at the last start or pause, real time of the last start
 
-        // audio runs on real time, not on the scaled game time
+        // audio runs on real time, as in Unity
         static float Now => Time.realtimeSinceStartup;
         float Elapsed => playing ? pos + (Now - since) * pitch : pos;
 
