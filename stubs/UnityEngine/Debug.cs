@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Debug: log lines go to standard error; `enabled` lets the host silence them.
+// Stand-in for Unity's UnityEngine.Debug: log lines go to standard error; `enabled` lets the tests silence them.
 using System;
 
 namespace UnityEngine

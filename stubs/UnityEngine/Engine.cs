@@ -83,7 +83,6 @@ namespace UnityEngine
 			Application.loadedLevel = -1; Application.loadedLevelName = ""; Application.quitRequested = false;
 			Physics2D.EngineReset();
 			Input.EngineReset();
-			Screen.EngineReset();
 			PlayerPrefs.EngineReset();
 			MM.Utils.Timer.EngineReset();
 			MM.Managers.TextManager.EngineReset();

@@ -1,11 +1,9 @@
-// Stand-in for Unity's UnityEngine.Screen: the display size, set by the host (1280x720 by default).
+// Stand-in for Unity's UnityEngine.Screen: the display size, 1280x720.
 namespace UnityEngine
 {
     public static class Screen
     {
-        public static int width { get; set; } = 1280;
-        public static int height { get; set; } = 720;
-
-        internal static void EngineReset() { width = 1280; height = 720; }
+        public static int width { get; } = 1280;
+        public static int height { get; } = 720;
     }
 }
