@@ -22,7 +22,7 @@ namespace UnityEngine
 
 		internal static void EngineReset()
 		{
-			colliders.Clear(); bodies.Clear(); touching.Clear(); epoch++;
+			colliders.Clear(); bodies.Clear(); touching.Clear(); ignored.Clear(); epoch++;
 			gravity = new Vector2(0f, -9.81f);
 		}
 
