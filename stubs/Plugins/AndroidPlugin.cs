@@ -47,12 +47,7 @@ namespace AndroidPlugin
 		public static readonly List<string> calls = new List<string>();
 		static bool signedIn;
 
-		internal static void Record(params object[] a)
-		{
-			string s = string.Join("|", a);
-			calls.Add(s);
-			Debug.Log("GameServices: " + s);
-		}
+		internal static void Record(params object[] a) { ELLEDEX.PluginScriptBase.Record(calls, "GameServices", a); }
 
 		internal static void EngineReset()
 		{
@@ -169,12 +164,7 @@ namespace AndroidPlugin
 		public static readonly List<string> calls = new List<string>();
 		internal static void EngineReset() => calls.Clear();
 
-		static void Record(params object[] a)
-		{
-			string s = string.Join("|", a);
-			calls.Add(s);
-			Debug.Log("Inapp: " + s);
-		}
+		static void Record(params object[] a) { ELLEDEX.PluginScriptBase.Record(calls, "Inapp", a); }
 
 		// Answers with the products the store holds (the plugin's listInApp); no purchase ever comes from here.
 		public static void loadProductDetails()

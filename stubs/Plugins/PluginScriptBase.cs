@@ -21,11 +21,14 @@ namespace ELLEDEX
 
 		void Awake() { Instance = this; }
 
-		void Record(params object[] a)
+		void Record(params object[] a) { Record(calls, "PluginScriptBase", a); }
+
+		/// <summary>One plugin call, kept in its list and written to the log.</summary>
+		internal static void Record(List<string> into, string who, object[] a)
 		{
 			string s = string.Join("|", a);
-			calls.Add(s);
-			Debug.Log("PluginScriptBase: " + s);
+			into.Add(s);
+			Debug.Log(who + ": " + s);
 		}
 
 		public void showMoreGames() => Record("showMoreGames");
