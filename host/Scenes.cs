@@ -177,7 +177,7 @@ public static class Scenes
 			c.puce = Prefabs.dot;
 			c.btnLeft = HomeBtn(cs, BH.CharacterLeft);
 			c.btnRight = HomeBtn(cs, BH.CharacterRight);
-			c.buttonBuy = HomeBtn(cs, BH.ShopCara);
+			(c.buttonBuy = HomeBtn(cs, BH.ShopCara)).SetActive(false);
 			c.btnPlay = HomeBtn(cs, BH.ClickCharacterNext);
 			(c.labelNeedFindHat = Obj("labelNeedFindHat", cs, false)).AddComponent<UILabel>().text = "Stomp the enemy wearing this hat to find it";
 		}));
@@ -427,10 +427,4 @@ public static class Scenes
 			m.tileFumeeHasBonus = new Material { name = "fumeeBonus" };
 		}), false);
 	}
-}
-
-/// <summary>Scene 0's last step: on to the home screen.</summary>
-public class SplashLoader : MonoBehaviour
-{
-	void Start() { Application.LoadLevel("Home"); }
 }

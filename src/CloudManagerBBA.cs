@@ -83,7 +83,7 @@ public class CloudManagerBBA : MonoBehaviour
 		res += "|";
 		for (int i=0; i<28; i++) {
 			if (ShopManager.Instance.listSkins [i].id.Contains ("chapeau")) {
-				if (VarsManager.Instance.isChapeauDispo (ShopManager.Instance.listSkins [i].id))
+				if (VarsManager.Instance.isChapeauDispo (ShopManager.Instance.listSkins [i].id.Replace ("bba_shop_", string.Empty)))
 					res += "1";
 				else
 					res += "0";
@@ -141,7 +141,7 @@ public class CloudManagerBBA : MonoBehaviour
 		for (i=0; i<28; i++) {
 			if (ShopManager.Instance.listSkins [i].id.Contains ("chapeau")) {
 				if (listSkuChapeaux [cpt].Equals ("1")) {
-					VarsManager.Instance.setChapeauDispo (ShopManager.Instance.listSkins [i].id);
+					VarsManager.Instance.setChapeauDispo (ShopManager.Instance.listSkins [i].id.Replace ("bba_shop_", string.Empty));
 				}
 				cpt++;
 			}

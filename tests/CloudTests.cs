@@ -12,22 +12,23 @@ public class CloudTests
 	public void FinishedLevelGoesToTheCloudAndComesBackOnAFreshInstall()
 	{
 		Game.IntoLevel();
-		Game.Do("press btnRight", "wait 0.5", "tap btnJump", "wait 11");
+		FlowTests.At(25.5f, 6.5f);
+		Game.Do("wait 0.2");
+		FlowTests.At(37.5f, 1.5f);
+		Game.Do("wait 6");
 		int coins = VarsManager.Instance.getCoins();
 		Assert.Contains(GS.calls, c => c.StartsWith("AppState.update|0|"));
-		byte[] cloud = GS.AppState.saved[0];
 
-		// A fresh install, not signed in, whose cloud holds that save: initCloud at start brings it
-		// back (the home coin label is not kept from the last world, as in a new process).
-		Game.Start(() =>
-		{
-			GS.AppState.saved[0] = cloud;
-			PlayerPrefs.SetInt("AutoLogin", 1);
-			typeof(UIRootCommonManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		});
-		Assert.DoesNotContain("signIn", GS.calls);
+		// A new install: the prefs file is gone, the cloud beside it is not. The first-run sign-in
+		// brings the save back (the home coin label is not kept from the last world, as in a new process).
+		string prefs = PlayerPrefs.path;
+		File.Delete(prefs);
+		Game.Start(() => typeof(UIRootCommonManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null), prefs);
+		Assert.Contains("signIn", GS.calls);
+		Assert.Contains("AppState.load|0", GS.calls);
 		Assert.Equal(coins, VarsManager.Instance.getCoins());
 		Assert.Equal(1, VarsManager.Instance.getMaxLevel());
+		Assert.True(VarsManager.Instance.hasKey(0, 0));
 		Assert.Contains("screen: LevelSelection", Game.Do("tap Play", "show"));
 	}
 
@@ -46,7 +47,7 @@ public class CloudTests
 	public void StreamMergesIntoLessProgressAndNeverLowersMore()
 	{
 		Game.StartAgain(() => Progress(800, 1, 3, "bba_shop_skin_c", 0, 2, ACH.Buy_a_skin));
-		VarsManager.Instance.setChapeauDispo("bba_shop_chapeau_b");
+		VarsManager.Instance.setChapeauDispo("chapeau_b");
 		byte[] saved = CloudManagerBBA.instance.streamAllDatasToBytes();
 		string text = Encoding.UTF8.GetString(saved);
 		Assert.EndsWith("|800|1|3|" + ManagerAch.instance.getAchsForCloud(), text);
@@ -57,8 +58,9 @@ public class CloudTests
 		VarsManager v = VarsManager.Instance;
 		Assert.Equal((800, 1, 3), (v.getCoins(), v.getMaxPack(), v.getMaxLevel()));
 		Assert.Equal(1, SecurePrefs.GetInt("bba_shop_skin_c"));
-		Assert.True(v.isChapeauDispo("bba_shop_chapeau_b") && v.hasKey(0, 2) && Ach(ACH.Buy_a_skin));
+		Assert.True(v.hasKey(0, 2) && Ach(ACH.Buy_a_skin));
 		Assert.False(VarsManager.FIRSTTIME);
+		Assert.Contains("labelTitle: Hat 2", Game.Do("tap Shop", "tap ShopLeft", "show"));
 
 		// Into a world with more: nothing held goes, nothing goes down.
 		Game.StartAgain(() => Progress(5000, 2, 5, "bba_shop_skin_a", 1, 0, ACH.Make_A_Combo));

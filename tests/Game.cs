@@ -15,7 +15,7 @@ static class Game
 	{
 		Engine.Reset();
 		Debug.enabled = false;
-		if (prefs == null && PlayerPrefs.path.Contains("game-test-")) File.Delete(PlayerPrefs.path);
+		if (prefs == null && PlayerPrefs.path.Contains("game-test-")) { File.Delete(PlayerPrefs.path); File.Delete(PlayerPrefs.path + ".cloud"); }
 		PlayerPrefs.path = prefs ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
 		// The banner's queue is static game state that would otherwise outlive the previous test's world.
 		typeof(FishScroll).GetField("queue", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Stack());

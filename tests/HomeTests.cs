@@ -52,8 +52,11 @@ public class HomeTests
 	public void SkinSelectionSavesOwnedSkinAndOffersBuyForLockedOnes()
 	{
 		Game.StartAgain(() => SecurePrefs.SetInt("bba_shop_skin_b", 1));
-		Game.Do("tap Play", "tap MenuLevel#1");
-		string s = Game.Do("tap CharacterRight", "tap CharacterRight", "show");
+		// At first open, on no skin, it shows what it can be tapped on without a script error.
+		string s = Game.Do("tap Play", "tap MenuLevel#1", "show");
+		Assert.Contains("touch: CharacterLeft CharacterRight ClickCharacterNext Back", s);
+		s = Game.Do("tap CharacterRight", "tap CharacterRight", "show");
+		Assert.DoesNotContain("script error", s);
 		Assert.Contains("labelTitle: Skin 2", s);
 		Assert.Contains("ClickCharacterNext", s);
 		Assert.Equal("skin_b", SecurePrefs.GetString("selectedSkin"));

@@ -61,7 +61,7 @@ public class ServicesTests
 		// What another device saved (more coins, further progress) comes back when signing in again.
 		vars.setCoins(700);
 		vars.setProgressChallenge(1, 3);
-		GameServices.AppState.saved[0] = CloudManagerBBA.instance.streamAllDatasToBytes();
+		GameServices.AppState.update(0, CloudManagerBBA.instance.streamAllDatasToBytes());
 		vars.setCoins(30);
 		SecurePrefs.SetInt("progress_challenge", 0);
 		Game.Do("tap GameService", "tap ConnectGameService", "tap ConnectGameService");

@@ -9,6 +9,10 @@ public class ShopTests
 {
 	static int Coins => VarsManager.Instance.getCoins();
 
+	// A store result as the store hands it to the game's handler.
+	static void Bought(string id) => ((MyEventHandler)AndroidPlugin.EventHandler.Current).Inapp_onPurchase(
+		new AndroidPlugin.Inapp.PurchaseDetails { purchaseState = "0", verified = true, productId = id });
+
 	[Fact]
 	public void ShopPagesListWhatIsNotBoughtAndTheStoreAnswersUnpaid()
 	{
@@ -55,11 +59,11 @@ public class ShopTests
 	public void StorePurchasesGiveWhatTheyName()
 	{
 		Game.Start();
-		PluginScriptBase.Instance.transaction(true, InAppType.InAppBuyed, "bba_shop_permanent_coeur_1");
-		PluginScriptBase.Instance.transaction(true, InAppType.InAppBuyed, "bba_shop_permanent_cresus");
+		Bought("bba_shop_permanent_coeur_1");
+		Bought("bba_shop_permanent_cresus");
 		Assert.Equal(4, VarsManager.Instance.getHearthCount());
 		Assert.Equal(99999, Coins);
-		PluginScriptBase.Instance.transaction(true, InAppType.InAppBuyed, "bba_shop_permanent_all");
+		Bought("bba_shop_permanent_all");
 		Assert.All(ShopManager.Instance.listSkins, i => Assert.Equal(1, SecurePrefs.GetInt(i.id)));
 		Assert.True(VarsManager.Instance.getDoubleCoins() && VarsManager.Instance.getFreeUnlimitedContinue() && VarsManager.Instance.hasDetecteurSmokeWalls());
 		Assert.Equal(6, VarsManager.Instance.getHearthCount());
@@ -77,14 +81,15 @@ public class ShopTests
 			Game.Start(before);
 			Assert.False(VarsManager.Instance.PUBREMOVEDBYAD);
 		}
-		PluginScriptBase.Instance.transaction(true, InAppType.InAppBuyed, "bba_shop_removeads");
+		Bought("bba_shop_removeads");
 		Assert.False(VarsManager.Instance.PUBREMOVEDBYAD);
-		PluginScriptBase.Instance.transaction(true, InAppType.InAppBuyed, "bba_shop_permanent_scanner");
+		Bought("bba_shop_permanent_scanner");
 		Assert.True(VarsManager.Instance.PUBREMOVEDBYAD);
 		Game.Restart();
 		Assert.True(VarsManager.Instance.PUBREMOVEDBYAD);
 		Assert.True(VarsManager.Instance.hasDetecteurSmokeWalls());
-		// A refund takes the item and the ad removal back, for good.
+		// A refund takes the item and the ad removal back, for good (called directly: MyEventHandler hands
+		// the store's refund on with success=false, which OnInApp ignores).
 		PluginScriptBase.Instance.transaction(true, InAppType.InAppRefound, "bba_shop_permanent_scanner");
 		Assert.False(VarsManager.Instance.hasDetecteurSmokeWalls());
 		Assert.False(VarsManager.Instance.PUBREMOVEDBYAD);

@@ -1,6 +1,8 @@
 // Stand-in for the maker's AndroidPlugin: game services, in-app store and the EventHandler callbacks; records each call, signs in, never sells.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 
 namespace AndroidPlugin
@@ -53,7 +55,6 @@ namespace AndroidPlugin
 		{
 			signedIn = false;
 			calls.Clear();
-			AppState.saved.Clear();
 			Quests.quests.Clear();
 		}
 
@@ -134,19 +135,35 @@ namespace AndroidPlugin
 			}
 		}
 
-		// Saved game state by key: what was last updated or resolved comes back on load.
+		// Saved game state by key, kept in the prefs file's path plus ".cloud" (a cloud outlives the app): what was last updated or resolved comes back on load.
 		public static class AppState
 		{
-			public static readonly Dictionary<int, byte[]> saved = new Dictionary<int, byte[]>();
+			static string file => PlayerPrefs.path + ".cloud";
 
-			public static void update(int key, byte[] data) { Record("AppState.update", key, data?.Length ?? 0); saved[key] = data; }
-			public static void resolve(int key, string version, byte[] data) { Record("AppState.resolve", key, version, data?.Length ?? 0); saved[key] = data; }
+			// The saved states, one `key<TAB>base64` line each.
+			internal static Dictionary<int, byte[]> Read()
+			{
+				var d = new Dictionary<int, byte[]>();
+				if (File.Exists(file))
+					foreach (string line in File.ReadAllLines(file)) { string[] f = line.Split('\t'); d[int.Parse(f[0])] = Convert.FromBase64String(f[1]); }
+				return d;
+			}
+
+			static void Write(int key, byte[] data)
+			{
+				var d = Read();
+				d[key] = data ?? new byte[0];
+				File.WriteAllLines(file, d.Select(kv => kv.Key + "\t" + Convert.ToBase64String(kv.Value)));
+			}
+
+			public static void update(int key, byte[] data) { Record("AppState.update", key, data?.Length ?? 0); Write(key, data); }
+			public static void resolve(int key, string version, byte[] data) { Record("AppState.resolve", key, version, data?.Length ?? 0); Write(key, data); }
 
 			public static void load(int key)
 			{
 				Record("AppState.load", key);
-				saved.TryGetValue(key, out byte[] d);
-				EventHandler.Notify("GameServices_onStateLoaded", h => h.GameServices_onStateLoaded(0, key, d == null ? null : (byte[])d.Clone()));
+				Read().TryGetValue(key, out byte[] d);
+				EventHandler.Notify("GameServices_onStateLoaded", h => h.GameServices_onStateLoaded(0, key, d));
 			}
 		}
 

@@ -55,7 +55,7 @@ namespace ELLEDEX
 		public void initCloud()
 		{
 			Record("initCloud");
-			if (AndroidPlugin.GameServices.AppState.saved.TryGetValue(0, out byte[] d)) StartCoroutine(Answer((byte[])d.Clone()));
+			if (AndroidPlugin.GameServices.AppState.Read().TryGetValue(0, out byte[] d)) StartCoroutine(Answer(d));
 		}
 
 		System.Collections.IEnumerator Answer(byte[] d) { yield return null; CloudData?.Invoke(d); }
