@@ -40,7 +40,7 @@ public class PicScript : MonoBehaviourSwitchActivable
 			// Finds the end of the current cycle so a pause takes effect only when the spikes have
 			// gone back in.
 			llswapat=time.time+time_move-(time.time-tempsDecalage)%time_move;
-		}else if(time.Paused && !paused) {}
+		}else if(time.Paused && !paused) { time.Unpause(); }
 		else if(paused && time.time>llswapat && llswapat!=0.0f)
 		{
 			time.Pause();

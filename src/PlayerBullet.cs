@@ -87,10 +87,10 @@ public class PlayerBullet : MonoBehaviour
     {
         if (this == null) return;
         if (c == null) return;
-        if (c.GetComponent<Collider>() == null) return;
-        if (c.GetComponent<Collider>().gameObject == null) return;
+        if (c.GetComponent<Collider2D>() == null) return;
+        if (c.GetComponent<Collider2D>().gameObject == null) return;
 
-        if (GameManager.isHero(c.GetComponent<Collider>().gameObject.layer))
+        if (GameManager.isHero(c.GetComponent<Collider2D>().gameObject.layer))
             return;
 
         destroy();

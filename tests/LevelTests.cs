@@ -129,7 +129,7 @@ public class LevelTests
 		Assert.Equal(1, Hud.artefacts.Count(a => a.isOn));
 
 		// A bubble knocks the hat wearer over; its hat drops and is taken.
-		Put(26.5f, 6.5f, 0.2f);
+		Put(35.6f, 6.5f, 0.2f);
 		Game.Do("tap btnAction", "wait 1.5");
 		Collectible hat = All<Collectible>().Single(c => c.kind == KindCollectible.Hat && c.enabled);
 		Put(Pos(hat).x - 0.3f, Pos(hat).y + 0.7f, 0.3f);
@@ -139,7 +139,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void ArtefactsFireFourBubblesThatHitEnemiesAndBreakOnWalls()
+	public void ArtefactsFireFourBubblesThatHitEnemiesAndBreakOnWallsAndTriggers()
 	{
 		Game.IntoLevel();
 		Game.Do("tap btnAction");
@@ -165,6 +165,12 @@ public class LevelTests
 		Game.Do("wait 3.5");
 		Assert.True(square == null);
 		Assert.Equal(0, Health.artefacts);
+
+		// Lava, a trigger, breaks the one going right.
+		Health.artefacts = 1;
+		Put(26.5f, 6.5f, 0.2f);
+		Game.Do("tap btnAction", "wait 0.5");
+		Assert.DoesNotContain(GameObject.Find("PlayerBullets").transform.Cast<Transform>(), b => b.position.x > 31f);
 	}
 
 	[Fact]

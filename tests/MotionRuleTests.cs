@@ -75,5 +75,12 @@ public class MotionRuleTests
 			Assert.Equal(outs[i], Out(spike), 0.1f);
 			Assert.Equal(1f, Out(always), 0.001f);
 		}
+		// Switched at 3.5, it stops in at the cycle's end (6) and stays in at 8; switched back, it goes on.
+		spike.onPushSwitchButton();
+		Game.Do("wait 4.5");
+		Assert.Equal(0f, Out(spike), 0.1f);
+		spike.onPushSwitchButton();
+		Game.Do("wait 2");
+		Assert.Equal(1f, Out(spike), 0.1f);
 	}
 }
