@@ -770,10 +770,11 @@ public class PlayerControl : MonoBehaviour
 		playerVisual.trail.enabled = true;
 		StartCoroutine("trailReset");
 
-		// Turning kinematic on and off after the teleport zeroes the body's motion, so no speed
-		// carries over to the checkpoint.
+		// The body's motion is cleared after the teleport, so no speed carries over to the
+		// checkpoint.
 		GetComponent<Rigidbody2D>().isKinematic = true;
 		GetComponent<Rigidbody2D>().isKinematic = false;
+		GetComponent<Rigidbody2D>().velocity = Vector2.zero;
 
 		toJump = false;
 		PlayerInputs.instance.buttonJumpedStillPressed = false;

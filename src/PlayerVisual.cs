@@ -41,6 +41,7 @@ public class PlayerVisual : MonoBehaviour {
 	    trail = GetComponent<TrailRenderer>();
 	    // A zero trail time starts the trail with no length.
 	    trail.time = 0;
+	    bodyScale = body.transform.localScale;
 	    setSkin();
 	    
 	}
@@ -107,6 +108,7 @@ public class PlayerVisual : MonoBehaviour {
 	}
 	
 	private float timeStart;
+	private Vector3 bodyScale;
 	public int fireBubbleStrechNumber = 3;
 	public float fireBubbleStrechDuration = 0.2f;
 	public float fireBubbleStrechSizeRatio = 1.2f;
@@ -120,10 +122,9 @@ public class PlayerVisual : MonoBehaviour {
 	{
 		for(int n = 0; n < fireBubbleStrechNumber; n++){
 			timeStart = Timer.getTime();	
-			// The base scale is re-read at each pulse, so the pulses build on the scale the body
-			// has at that moment.
-			Vector3 baseScale = body.transform.localScale;
-			Vector3 otherScale = body.transform.localScale * fireBubbleStrechSizeRatio;
+			// Every pulse starts from the body's resting scale, taken in Start, and ends on it.
+			Vector3 baseScale = bodyScale;
+			Vector3 otherScale = bodyScale * fireBubbleStrechSizeRatio;
 			while(Timer.getTime() < timeStart + fireBubbleStrechDuration)
 			{
 				while(GameManager.instance.PAUSED){ 
@@ -136,6 +137,7 @@ public class PlayerVisual : MonoBehaviour {
 				body.transform.localScale = Vector3.Lerp(baseScale, otherScale, Easing.easeInOutCubic(percent2));				
 				yield return false;
 			}	
+			body.transform.localScale = baseScale;
 		}
 	}
 }

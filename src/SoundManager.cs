@@ -170,7 +170,7 @@ public class SoundManager : MonoBehaviour
 	private AudioSource getAudioSource(GameObject obj,string name){
 		AudioSource[] sources = obj.GetComponents<AudioSource>();
 		foreach (AudioSource source in sources){
-			if (source.clip.name == name)
+			if (source.clip != null && source.clip.name == name)
 				return source;
 		}
 		return null;
@@ -280,14 +280,14 @@ public class SoundManager : MonoBehaviour
         if (sound == null) 
 			return;
 
-        AudioSource source = getAudioSource(soundName);
+        AudioSource source = sound.loop ? audioSourcesLoop[effectLoop] : audioSourcesOneShot[effectOneShot];
         if (source == null)
         {
             return;
         }
 
-        StartCoroutine(fadeInSound(source, fadeIn));
         playSound(sound.clip, sound.volume, sound.loop);
+        StartCoroutine(fadeInSound(source, fadeIn));
 	}
 
 	private AudioSource getAudioSource(string soundName){
@@ -311,6 +311,7 @@ public class SoundManager : MonoBehaviour
 	}
 
 	public IEnumerator fadeInSound(AudioSource source, float duration){
+		float volume = source.volume;
 		if (Timer.paused) {
 			yield return null;
 		}
@@ -320,10 +321,10 @@ public class SoundManager : MonoBehaviour
 				yield return null;
 			}
 			float percent = (Timer.getTime()-startTime)/duration;
-			source.volume = percent;
+			source.volume = percent * volume;
 			yield return null;
 		}
-		source.volume = 1f;
+		source.volume = volume;
 	}
 
 	public void StopSound(string soundName){
@@ -449,9 +450,7 @@ public class SoundManager : MonoBehaviour
 					audioSourcesOneShot[i].Pause();
 				}
 				else{
-					if (audioSourcesOneShot[i].isPlaying == false){
-						audioSourcesOneShot[i].Play();
-					}
+					audioSourcesOneShot[i].UnPause();
 				}
 			}
 		}
@@ -461,8 +460,8 @@ public class SoundManager : MonoBehaviour
 					audioSourcesLoop[i].Pause();
 				}
 
-				if (!pause && i==0){
-					audioSourcesLoop[i].Play();
+				if (!pause){
+					audioSourcesLoop[i].UnPause();
 				}
 			}
 		}

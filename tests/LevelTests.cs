@@ -146,6 +146,7 @@ public class LevelTests
 		Assert.Equal(0, Children("PlayerBullets"));
 		Put(12.5f, 1.5f, 0.2f);
 		Health.artefacts = 3;
+		Vector3 body = Hero.playerVisual.body.transform.localScale;
 
 		// In the air: four bubbles, one each way; the one going down breaks on the floor.
 		Game.Do("tap btnJump", "wait 0.2", "tap btnAction");
@@ -165,6 +166,8 @@ public class LevelTests
 		Game.Do("wait 3.5");
 		Assert.True(square == null);
 		Assert.Equal(0, Health.artefacts);
+		// Each shot's pulses end on the body's own size, also when shots overlap.
+		Assert.Equal(body, Hero.playerVisual.body.transform.localScale);
 
 		// Lava, a trigger, breaks the one going right.
 		Health.artefacts = 1;

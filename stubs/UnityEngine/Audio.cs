@@ -34,5 +34,6 @@ namespace UnityEngine
         }
         public void Stop() { playing = paused = false; pos = 0f; }
         public void Pause() { if (isPlaying) { pos = Elapsed; playing = false; paused = true; } }
+        public void UnPause() { if (paused) Play(); }
     }
 }
