@@ -166,6 +166,7 @@ public class BBA_Bloc {
 		this.subKind = e.subKind ;
 		this.direction = e.direction ;
 		this.checkpointOrder = e.checkpointOrder ;
+		this.switchTimer = e.switchTimer ;
 		this.collidable = new Collidable(e.collidable);
 		this.tile = new Tile (e.tile);
 		this.move1 = new Movable (e.move1);
@@ -223,8 +224,7 @@ public class BBA_Bloc {
 				tiles [i].OnSave (s);
 			}
 		}
-		// This switch timer is written for every kind, while OnLoad only reads it inside the
-		// tile-list branch.
+		// This switch timer is written for every kind, and OnLoad reads it for every kind too.
 		if(BBA_LevelData.Version >= BBA_LevelData.VERSION_1)
 			s.WriteInt32 (switchTimer);
 	}
@@ -256,12 +256,12 @@ public class BBA_Bloc {
 				tiles [i] = new Tile ();
 				tiles [i].OnLoad (s);
 			}
-			if(BBA_LevelData.Version >= 1)
-			{
-				switchTimer = s.ReadInt32 () ;
-				if(switchTimer == 0)
-					switchTimer = 10 ;
-			}
+		}
+		if(BBA_LevelData.Version >= 1)
+		{
+			switchTimer = s.ReadInt32 () ;
+			if(switchTimer == 0)
+				switchTimer = 10 ;
 		}
 	}
 }

@@ -19,6 +19,7 @@ public class Collidable  {
 		y = m.y;
 		h = m.h;
 		w = m.w;
+		hasCollider = m.hasCollider;
 	}
 
 	/// <summary>

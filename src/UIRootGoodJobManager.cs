@@ -201,8 +201,7 @@ public class UIRootGoodJobManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Picks and pays one reward; alreadyOpened is only set when the dialog closes, so until then
-	/// another chest can still be opened.
+	/// Picks and pays one reward; alreadyOpened is set at once, so no other chest opens after it.
 	/// </summary>
 	private void openChest()
 	{
@@ -233,6 +232,7 @@ public class UIRootGoodJobManager : MonoBehaviour {
 		labelReward.text = string.Empty + reward;
 		VarsManager.Instance.setCoins(VarsManager.Instance.getCoins() + reward);
 		WAITFORCHOOSEACOFFER = false;
+		alreadyOpened = true;
 		// Started by name so closeDialogChest can stop it with StopCoroutine by the same name.
 		StartCoroutine("openChest10Sec");
 	}

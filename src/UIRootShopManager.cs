@@ -118,9 +118,8 @@ public class UIRootShopManager : MonoBehaviour {
 		}
 			
 		//clean grid puce
-		for(int i=0; i<gridPuce.transform.childCount; i++) {
-			// Destroy is deferred to the end of the frame, so childCount below still counts these
-			// indicators and the loop that follows still finds them.
+		for(int i=CATEGORY_COUNT; i<gridPuce.transform.childCount; i++) {
+			// The first CATEGORY_COUNT indicators, made in Start, stay; only extra ones go.
 			Destroy(gridPuce.transform.GetChild(i).gameObject);
 		}
 		

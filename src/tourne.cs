@@ -60,6 +60,7 @@ public class tourne : MonoBehaviour
 	{
 		// le tourniquet permet d'avoir 1 update par frame au lieu de 10 pour 10 elements de scene pareils, en alternant
 		_tourniquet = new int[1000];//max 1000 tourne en meme temps
+		tourniquetNumber=0;
 	}
 	
 	public static void UpdateTourniquet()

@@ -62,6 +62,16 @@ public class LevelFileTests
 		Assert.Equal(2, s2.spike.size);
 		Assert.Equal(0.5f, s2.spike.tempsDecalage);
 		Assert.Equal(4f, s2.sound.maxRadius);
+
+		// Version 3 blocks carry only the groups their kind uses and still read back one after another.
+		BBA_LevelData.Version = BBA_LevelData.VERSION_3;
+		var stream = new MemoryStream();
+		using (var w = new RawWriter(stream)) { sw.OnSave(w); spike.OnSave(w); }
+		BBA_Bloc sw3 = new BBA_Bloc(), spike3 = new BBA_Bloc();
+		using (var r = new RawReader(stream.ToArray())) { sw3.OnLoad(r); spike3.OnLoad(r); }
+		Assert.Equal(5, sw3.switchTimer);
+		Assert.Equal(BBA_Bloc.SPIKE_DOWN, spike3.kind);
+		Assert.Equal(2, spike3.spike.size);
 	}
 
 	[Fact]

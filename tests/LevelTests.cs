@@ -52,6 +52,10 @@ public class LevelTests
 		Assert.Equal(new[] { new Vector2(17, 1), new Vector2(27, 5) }, All<SwitchScript>().Single().li.Select(s => (Vector2)Pos(s.target)));
 		Assert.Equal(new Vector2(20, 1), (Vector2)Pos(All<CheckPoint>().Single(c => c.number == 1)));
 		Assert.Equal(new Vector2(37, 1), (Vector2)Pos(All<DrapeauFin>().Single()));
+
+		// Retried past a thousand spinning coins in all, it still builds them without an error.
+		string retries = string.Concat(Enumerable.Range(0, 145).Select(i => Game.Do("tap Pause", "tap RetryFromPause", "wait 1")));
+		Assert.DoesNotContain("script error", retries);
 	}
 
 	[Fact]

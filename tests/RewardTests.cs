@@ -40,8 +40,10 @@ public class RewardTests
 		Assert.Equal(new[] { "0", "100", "50" }, later.Distinct().OrderBy(s => s));
 		Assert.Equal(coins + paid + later.Sum(int.Parse), VarsManager.Instance.getCoins());
 
-		// Closing the reward ends the chests for this level.
+		// Opening a chest ends the chests for this level, with the reward still shown and once closed.
 		coins = VarsManager.Instance.getCoins();
+		Game.Do("tap chest3");
+		Assert.NotEqual("coffre_open", gj.chest3.spriteName);
 		Assert.Contains("banner: You already opened this chest.", Game.Do("wait 3", "tap closeReward", "tap chest3", "show"));
 		Assert.Equal(coins, VarsManager.Instance.getCoins());
 

@@ -27,6 +27,9 @@ public class ShopTests
 		Assert.Contains("ItemShop#19.labelTitle: Skin 20", s);
 		Assert.Contains("ItemShop#20.labelTitle: Hat 3", s);
 		Assert.DoesNotContain("ItemShop#21", s);
+		// Two page dots, the skins page's lit.
+		Assert.Equal(new[] { "icn_selector_current", "icn_selector_others" },
+			UIRootShopManager.Instance.gridPuce.transform.Cast<Transform>().Select(t => t.GetComponent<UISprite>().spriteName));
 		s = Game.Do("tap ItemShop#20", "show");
 		Assert.Contains("screen: DialogShop", s);
 		Assert.Contains("labelMagma: 300", s);
