@@ -421,7 +421,7 @@ public static class Scenes
 			m.artefactExplodeRangeXMin = 2f; m.artefactExplodeRangeXMax = 4f; m.artefactExplodeRangeYMin = 4f; m.artefactExplodeRangeYMax = 6f;
 			m.artefactExplodeRangeXMinWhenUpOnly = 0.5f; m.artefactExplodeRangeXMaxWhenUpOnly = 1.5f;
 			m.artefactExplodeRangeYMinWhenUpOnly = 5f; m.artefactExplodeRangeYMaxWhenUpOnly = 7f;
-			m.artefactExplodeSpeedXMax = 6f;
+			m.artefactExplodeSpeedXMax = 6f; m.artefactExplodeSpeedYMax = 6f;
 			m.fireBallParent = Obj("FireBalls").transform;
 			m.levelNumber = levelNumber.gameObject;
 			m.tileFumeeHasBonus = new Material { name = "fumeeBonus" };

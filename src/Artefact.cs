@@ -35,8 +35,7 @@ public class Artefact : MonoBehaviour {
         if (GetComponent<Collider2D>() == null)
             return;
         float explodeRangeXMax = GameManager.instance.artefactExplodeSpeedXMax;
-        // Both axes are clamped with the X maximum; the Y maximum setting is not read here.
-        float explodeRangeYMax = GameManager.instance.artefactExplodeSpeedXMax;
+        float explodeRangeYMax = GameManager.instance.artefactExplodeSpeedYMax;
         float speedX = GetComponent<Rigidbody2D>().velocity.x;
         float speedY = GetComponent<Rigidbody2D>().velocity.y;
 
@@ -88,16 +87,16 @@ public class Artefact : MonoBehaviour {
                 }
                 
             }
-            else if (downCheck.collider == null) {
-                foreach (Collider2D col in downCheckColliders) {
-                    if (GameManager.isPlateforme(col.gameObject.layer)) {
-                        Position p = col.gameObject.GetComponent<Position>();
-                        if (p != null)
-                            p.onMove -= onPlateformeMove;
-                    }
+        }
+        else if (downCheck.collider == null) {
+            foreach (Collider2D col in downCheckColliders) {
+                if (GameManager.isPlateforme(col.gameObject.layer)) {
+                    Position p = col.gameObject.GetComponent<Position>();
+                    if (p != null)
+                        p.onMove -= onPlateformeMove;
                 }
-                downCheckColliders.Clear();
             }
+            downCheckColliders.Clear();
         }
         // Once more than one unit away from the hero, the pickup no longer counts as overlapping
         // the player.

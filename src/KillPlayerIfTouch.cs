@@ -421,6 +421,10 @@ public class KillPlayerIfTouch:MonoBehaviour
 
 	IEnumerator animKillEnnemiWithBullet()
 	{
+		if(noMoreHit)
+			yield break;
+		noMoreHit=true;
+
 		animKill=true;
 
 		if(soundKilled!=string.Empty)

@@ -30,7 +30,7 @@ public class LaveAnim : MonoBehaviour
 			n++;
 			if(n==1)
 				dx=(int)(transform.position.x+transform.position.y/2)*size;
-			int l=((Time.time*1000 - dx)%cycle > 300 )? -1:1;
+			int l=(((Time.time*1000 - dx)%cycle + cycle)%cycle > 300 )? -1:1;
 			if(exs!=l)
 			{
 				transform.localScale=new Vector3(l,1,1);

@@ -47,10 +47,10 @@ public class MyEventHandler : AndroidPlugin.EventHandler
 		//Throw eligible achs :
 		ManagerAch.instance.throwAllAchs ();
 
+		AndroidPlugin.GameServices.AppState.load (0);
 		try {
 			UIRootHomeManager.Instance.dialogOnlyRefreshButtons (true);
 			UIRootHomeManager.Instance.switchGameServicesButton (true);
-			AndroidPlugin.GameServices.AppState.load (0);
 
 		} catch (System.Exception) {
 		}

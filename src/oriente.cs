@@ -10,6 +10,11 @@ public class oriente : MonoBehaviour
 	bool lastDirection=false;
 	Vector3 last=new Vector3();
 	
+	void Start()
+	{
+		last=transform.position;
+	}
+	
 	void FixedUpdate()
 	{
 		if(GameManager.instance.PAUSED)

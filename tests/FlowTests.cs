@@ -64,6 +64,24 @@ public class FlowTests
 		Game.Do("wait 1");
 		Assert.Equal("y=3.45", Game.Do("show").Split(' ').Single(s => s.StartsWith("y=")));
 		Assert.NotEqual(x, PlayerControl.instance.transform.position.x, 1); // carried along
+
+		// A scattered artefact put on it rides it too; pushed off, it stays where it falls.
+		At(18.5f, 1.5f);
+		PlayerControl.instance.eparpilleArtefacts(1);
+		Artefact a = PlayerControl.instance.artefactsPlayer.Single();
+		Bounds b = Platform().GetComponent<Collider2D>().bounds;
+		a.transform.position = new Vector3(b.center.x, b.max.y + 0.4f, 0f);
+		a.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+		Game.Do("wait 0.3");
+		Assert.True(a.rest);
+		(x, float px) = (a.transform.position.x, Platform().transform.position.x);
+		Game.Do("wait 0.5");
+		Assert.Equal(Platform().transform.position.x - px, a.transform.position.x - x, 3);
+		a.transform.position = new Vector3(b.max.x + 2f, a.transform.position.y, 0f);
+		Game.Do("wait 0.6");
+		x = a.transform.position.x;
+		Game.Do("wait 1");
+		Assert.Equal(x, a.transform.position.x);
 	}
 
 	[Fact]
