@@ -75,7 +75,7 @@ public class FishScroll
     
     private static GameObject CreateFishScroll(string parent, bool fuckingRoot)
     {
-        GameObject scroll = UnityEngine.Object.Instantiate(FishScroll.prefab) as GameObject;
+        GameObject scroll = UnityEngine.Object.Instantiate(FishScroll.prefab);
         FishScroll.root = scroll;
         // The object that moves and is hidden is the one found by name, not the instantiated root.
         scroll = GameObject.Find("FishScroll2");

@@ -179,7 +179,7 @@ public class GameManager : MonoBehaviour {
         // counter runs to 12, raising HACK on count 10 and lowering it on count 11.
         if(firstTime == 0) {
             firstTime = 1;
-            base.StartCoroutine("loadLevel");
+            StartCoroutine("loadLevel");
         }
         else if(firstTime == 1) {
             firstTime = 2;
@@ -223,7 +223,7 @@ public class GameManager : MonoBehaviour {
         SoundManager.Instance.FadeMusicWithOwnTimer("music_ingame_loop_fadeout2_dynfade",0.25f , 0);
         SoundManager.Instance.FadeMusicWithOwnTimer("sfx_ingame_ambiance_loop_fadeout2", 0.25f, 0);
         SoundManager.Instance.PlaySound("jingle_goodjob");
-        base.StartCoroutine("showGoodJob");
+        StartCoroutine("showGoodJob");
         finished = true;
 
     }

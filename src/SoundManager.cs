@@ -26,8 +26,7 @@ public class SoundManager : MonoBehaviour
 	void Update(){
 		if (updateSounds)
         {
-			foreach(AudioClip ac in toLoad){
-				AudioClip clip = (AudioClip) ac;
+			foreach(AudioClip clip in toLoad){
 				List<Sound> list = isLoop(clip.name) ? listLoop : listOneShot;
 				
 				if (list.Find(delegate(Sound x) { return x.clip == clip ; }) == null)

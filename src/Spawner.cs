@@ -761,7 +761,7 @@ public class Spawner : MonoBehaviour
 
     static GameObject newCopy(GameObject prefab)
     {
-        GameObject g = (GameObject)Object.Instantiate(prefab);
+        GameObject g = Object.Instantiate(prefab);
         pooledFrom[g] = prefab;
         return g;
     }

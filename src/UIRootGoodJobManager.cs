@@ -89,20 +89,20 @@ public class UIRootGoodJobManager : MonoBehaviour {
 	public void set2()
 	{
 		StartCoroutine(showKey());
-		((Component)chest1).gameObject.SetActive(true);
-		((Component)chest2).gameObject.SetActive(true);
-		((Component)chest3).gameObject.SetActive(true);
+		chest1.gameObject.SetActive(true);
+		chest2.gameObject.SetActive(true);
+		chest3.gameObject.SetActive(true);
 		if (alreadyOpened)
 		{
-			((Behaviour)chest1).enabled = false;
-			((Behaviour)chest2).enabled = false;
-			((Behaviour)chest3).enabled = false;
+			chest1.enabled = false;
+			chest2.enabled = false;
+			chest3.enabled = false;
 		}
 		else
 		{
-			((Behaviour)chest1).enabled = true;
-			((Behaviour)chest2).enabled = true;
-			((Behaviour)chest3).enabled = true;
+			chest1.enabled = true;
+			chest2.enabled = true;
+			chest3.enabled = true;
 		}
 		// Only with a key and no earlier opening is the player expected to pick a chest.
 		if (hasKey && !alreadyOpened)
@@ -119,7 +119,7 @@ public class UIRootGoodJobManager : MonoBehaviour {
 		yield return new WaitForSeconds(2f);
 		if (hasKey)
 		{
-			TweenScale tween = ((Component)key).GetComponent<TweenScale>();
+			TweenScale tween = key.GetComponent<TweenScale>();
 			tween.ResetToBeginning();
 			tween.PlayForward();
 			SoundManager.Instance.PlaySound("sfx_menu_key");
@@ -128,13 +128,13 @@ public class UIRootGoodJobManager : MonoBehaviour {
 		if (!alreadyOpened)
 		{
 			SoundManager.Instance.PlaySoundDelay("sfx_menu_tresor", 0.9f);
-			TweenScale chest1Tween = ((Component)chest1).GetComponent<TweenScale>();
+			TweenScale chest1Tween = chest1.GetComponent<TweenScale>();
 			chest1Tween.ResetToBeginning();
 			chest1Tween.PlayForward();
-			TweenScale chest2Tween = ((Component)chest2).GetComponent<TweenScale>();
+			TweenScale chest2Tween = chest2.GetComponent<TweenScale>();
 			chest2Tween.ResetToBeginning();
 			chest2Tween.PlayForward();
-			TweenScale chest3Tween = ((Component)chest3).GetComponent<TweenScale>();
+			TweenScale chest3Tween = chest3.GetComponent<TweenScale>();
 			chest3Tween.ResetToBeginning();
 			chest3Tween.PlayForward();
 		}

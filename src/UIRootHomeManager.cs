@@ -76,11 +76,11 @@ public class UIRootHomeManager : MonoBehaviour
 	/// </summary>
 	public void openDialog(bool isConnected)
 	{
-		((Collider)((Component)btnLeaderboards).GetComponent<BoxCollider>()).enabled = true;
-		((Collider)((Component)btnAchievements).GetComponent<BoxCollider>()).enabled = true;
-		((Collider)((Component)btnQuests).GetComponent<BoxCollider>()).enabled = true;
-		((Collider)((Component)btnGifts).GetComponent<BoxCollider>()).enabled = true;
-		((Collider)((Component)btnGiveGifts).GetComponent<BoxCollider>()).enabled = true;
+		btnLeaderboards.GetComponent<BoxCollider>().enabled = true;
+		btnAchievements.GetComponent<BoxCollider>().enabled = true;
+		btnQuests.GetComponent<BoxCollider>().enabled = true;
+		btnGifts.GetComponent<BoxCollider>().enabled = true;
+		btnGiveGifts.GetComponent<BoxCollider>().enabled = true;
 		NGUITools.SetActive(dialogGameService, true);
 		btnAchievements.isEnabled = isConnected;
 		btnLeaderboards.isEnabled = isConnected;

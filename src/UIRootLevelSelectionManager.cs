@@ -40,10 +40,10 @@ public class UIRootLevelSelectionManager : MonoBehaviour
 	private void Awake()
 	{
 		// Keeps the first instance; a duplicate removes both the component and its object.
-		if (instance != null && instance != (UIRootLevelSelectionManager)this)
+		if (instance != null && instance != this)
 		{
-			UnityEngine.Object.Destroy(this);
-			UnityEngine.Object.Destroy(((Component)this).gameObject);
+			Destroy(this);
+			Destroy(gameObject);
 		}
 		else
 		{
@@ -57,12 +57,12 @@ public class UIRootLevelSelectionManager : MonoBehaviour
 		// this order.
 		for (int i = 0; i < 20; i++)
 		{
-			MenuLevel obj = UnityEngine.Object.Instantiate(prefabLevel);
-			((Component)obj).transform.parent = ((Component)gridLevel).transform;
-			((Component)obj).transform.localScale = Vector3.one;
-			((Component)obj).transform.localPosition = Vector3.zero;
-			obj.set(i);
-			menuLevels.Add(obj);
+			MenuLevel menuLevel = Instantiate(prefabLevel);
+			menuLevel.transform.parent = gridLevel.transform;
+			menuLevel.transform.localScale = Vector3.one;
+			menuLevel.transform.localPosition = Vector3.zero;
+			menuLevel.set(i);
+			menuLevels.Add(menuLevel);
 		}
 		gridLevel.repositionNow = true;
 		gridLevel.Reposition();
@@ -72,10 +72,10 @@ public class UIRootLevelSelectionManager : MonoBehaviour
 		{
 			for (int j = 0; j < VarsManager.Instance.PACKS; j++)
 			{
-				PuceSelection obj2 = UnityEngine.Object.Instantiate(puce);
-				((Component)obj2).transform.parent = ((Component)gridPuce).transform;
-				((Component)obj2).transform.localScale = Vector3.one;
-				obj2.set(j == VarsManager.Instance.CURRENT_PACK);
+				PuceSelection newPuce = Instantiate(puce);
+				newPuce.transform.parent = gridPuce.transform;
+				newPuce.transform.localScale = Vector3.one;
+				newPuce.set(j == VarsManager.Instance.CURRENT_PACK);
 			}
 			gridPuce.repositionNow = true;
 			gridPuce.Reposition();
@@ -142,12 +142,11 @@ public class UIRootLevelSelectionManager : MonoBehaviour
 	{
 		for (int j = 0; j < VarsManager.Instance.PACKS; j++)
 		{
-			((Component)((Component)gridPuce).transform.GetChild(j)).GetComponent<PuceSelection>().set(j == VarsManager.Instance.CURRENT_PACK);
+			gridPuce.transform.GetChild(j).GetComponent<PuceSelection>().set(j == VarsManager.Instance.CURRENT_PACK);
 		}
 		for (int i = 0; i < 20; i++)
 		{
-			MenuLevel component = ((Component)((Component)gridLevel).transform.GetChild(i)).GetComponent<MenuLevel>();
-			component.set(i);
+			gridLevel.transform.GetChild(i).GetComponent<MenuLevel>().set(i);
 		}
 		labelWorld.text = TextManager.GetText("res_world").Replace("%1s", string.Empty + (VarsManager.Instance.CURRENT_PACK + 1));
 		btnLeft.gameObject.SetActive(VarsManager.Instance.CURRENT_PACK != 0);

@@ -33,15 +33,15 @@ public class UIRootLoadingManager : MonoBehaviour
 
 	private void Start()
 	{
-		if (_instance != null && _instance != (UIRootLoadingManager)this)
+		if (_instance != null && _instance != this)
 		{
-			UnityEngine.Object.Destroy(this);
-			UnityEngine.Object.Destroy(((Component)this).gameObject);
+			Destroy(this);
+			Destroy(gameObject);
 			return;
 		}
 		_instance = this;
 		// Persists across the scene load so the fade-out can finish in the game scene.
-		UnityEngine.Object.DontDestroyOnLoad(_instance);
+		DontDestroyOnLoad(_instance);
 		// Players with fewer than 100 coins always get the same tip; others get one of
 		// tips_0..tips_14, because the upper bound is excluded.
 		if (VarsManager.Instance.getCoins() < 100)
@@ -75,7 +75,7 @@ public class UIRootLoadingManager : MonoBehaviour
 			yield return false;
 		}
 		GameManager.instance.LOADED = true;
-		Destroy(((Component)this).gameObject);
+		Destroy(gameObject);
 	}
 
 	public void FixedUpdate()

@@ -20,10 +20,10 @@ public class UIRootPromptManager : MonoBehaviour
 
 	private void Awake()
 	{
-		if (instance != null && instance != (UIRootPromptManager)this)
+		if (instance != null && instance != this)
 		{
-			UnityEngine.Object.Destroy(this);
-			UnityEngine.Object.Destroy(((Component)this).gameObject);
+			Destroy(this);
+			Destroy(gameObject);
 		}
 		else
 		{

@@ -37,10 +37,10 @@ public class UIRootSettingsControlsManager : MonoBehaviour
 
 	private void Awake()
 	{
-		if (instance != null && instance != (UIRootSettingsControlsManager)this)
+		if (instance != null && instance != this)
 		{
-			UnityEngine.Object.Destroy(this);
-			UnityEngine.Object.Destroy(((Component)this).gameObject);
+			Destroy(this);
+			Destroy(gameObject);
 		}
 		else
 		{
@@ -55,30 +55,30 @@ public class UIRootSettingsControlsManager : MonoBehaviour
 	/// </summary>
 	public void Init()
 	{
-		float num = UIRoot.GetPixelSizeAdjustment(base.gameObject) * (float)(-Screen.width) / 2f + 80f;
-		float num2 = UIRoot.GetPixelSizeAdjustment(base.gameObject) * (float)(-Screen.width) / 2f + 240f;
-		float num3 = UIRoot.GetPixelSizeAdjustment(base.gameObject) * (float)Screen.width / 2f - 80f;
-		Debug.Log("anchorLeft=" + num);
+		float leftX = UIRoot.GetPixelSizeAdjustment(gameObject) * -Screen.width / 2f + 80f;
+		float rightX = UIRoot.GetPixelSizeAdjustment(gameObject) * -Screen.width / 2f + 240f;
+		float actionX = UIRoot.GetPixelSizeAdjustment(gameObject) * Screen.width / 2f - 80f;
+		Debug.Log("anchorLeft=" + leftX);
 		// A stored btnLeftX of 0 is read as "never configured", so a button placed exactly at x =
 		// 0 brings the defaults back on the next Init.
 		if (SecurePrefs.GetFloat("btnLeftX") == 0f)
 		{
-			SecurePrefs.SetFloat("btnLeftX", num);
+			SecurePrefs.SetFloat("btnLeftX", leftX);
 			SecurePrefs.SetFloat("btnLeftY", btnLeft.transform.localPosition.y);
-			SecurePrefs.SetFloat("btnRightX", num2);
+			SecurePrefs.SetFloat("btnRightX", rightX);
 			SecurePrefs.SetFloat("btnRightY", btnRight.transform.localPosition.y);
-			SecurePrefs.SetFloat("btnActionX", num3);
+			SecurePrefs.SetFloat("btnActionX", actionX);
 			SecurePrefs.SetFloat("btnActionY", btnAction.transform.localPosition.y);
-			SecurePrefs.SetFloat("btnJumpX", num3);
+			SecurePrefs.SetFloat("btnJumpX", actionX);
 			SecurePrefs.SetFloat("btnJumpY", btnJump.transform.localPosition.y);
 			// The *RESET keys keep the first-run layout for reset(); they are written only here.
-			SecurePrefs.SetFloat("btnLeftXRESET", num);
+			SecurePrefs.SetFloat("btnLeftXRESET", leftX);
 			SecurePrefs.SetFloat("btnLeftYRESET", btnLeft.transform.localPosition.y);
-			SecurePrefs.SetFloat("btnRightXRESET", num2);
+			SecurePrefs.SetFloat("btnRightXRESET", rightX);
 			SecurePrefs.SetFloat("btnRightYRESET", btnRight.transform.localPosition.y);
-			SecurePrefs.SetFloat("btnActionXRESET", num3);
+			SecurePrefs.SetFloat("btnActionXRESET", actionX);
 			SecurePrefs.SetFloat("btnActionYRESET", btnAction.transform.localPosition.y);
-			SecurePrefs.SetFloat("btnJumpXRESET", num3);
+			SecurePrefs.SetFloat("btnJumpXRESET", actionX);
 			SecurePrefs.SetFloat("btnJumpYRESET", btnJump.transform.localPosition.y);
 			SecurePrefs.SetFloat("opacity", 0.5f);
 			SecurePrefs.SetFloat("size", 0.5f);
@@ -110,21 +110,21 @@ public class UIRootSettingsControlsManager : MonoBehaviour
 	public void show()
 	{
 		configMode = true;
-		NGUITools.SetActive(base.gameObject, true);
-		((Behaviour)btnAction.GetComponent<UIDragObjectWithBounds>()).enabled = true;
-		((Behaviour)btnJump.GetComponent<UIDragObjectWithBounds>()).enabled = true;
-		((Behaviour)btnLeft.GetComponent<UIDragObjectWithBounds>()).enabled = true;
-		((Behaviour)btnRight.GetComponent<UIDragObjectWithBounds>()).enabled = true;
+		NGUITools.SetActive(gameObject, true);
+		btnAction.GetComponent<UIDragObjectWithBounds>().enabled = true;
+		btnJump.GetComponent<UIDragObjectWithBounds>().enabled = true;
+		btnLeft.GetComponent<UIDragObjectWithBounds>().enabled = true;
+		btnRight.GetComponent<UIDragObjectWithBounds>().enabled = true;
 	}
 
 	public void hide()
 	{
 		configMode = false;
-		NGUITools.SetActive(base.gameObject, false);
-		((Behaviour)btnAction.GetComponent<UIDragObjectWithBounds>()).enabled = false;
-		((Behaviour)btnJump.GetComponent<UIDragObjectWithBounds>()).enabled = false;
-		((Behaviour)btnLeft.GetComponent<UIDragObjectWithBounds>()).enabled = false;
-		((Behaviour)btnRight.GetComponent<UIDragObjectWithBounds>()).enabled = false;
+		NGUITools.SetActive(gameObject, false);
+		btnAction.GetComponent<UIDragObjectWithBounds>().enabled = false;
+		btnJump.GetComponent<UIDragObjectWithBounds>().enabled = false;
+		btnLeft.GetComponent<UIDragObjectWithBounds>().enabled = false;
+		btnRight.GetComponent<UIDragObjectWithBounds>().enabled = false;
 	}
 
 	/// <summary>
@@ -132,7 +132,7 @@ public class UIRootSettingsControlsManager : MonoBehaviour
 	/// </summary>
 	public void SetButtonPosition(GameObject button)
 	{
-		switch (((Object)button).name)
+		switch (button.name)
 		{
 		case "btnLeft":
 			SecurePrefs.SetFloat("btnLeftX", button.transform.localPosition.x);

@@ -63,7 +63,7 @@ public class UIRootShopManager : MonoBehaviour {
 		for(int i=0; i<CATEGORY_COUNT; i++) {
 			// One page indicator per category; CATEGORY_COUNT has to match the number of cases
 			// handled in refresh.
-			PuceSelection itemPuce = (PuceSelection)Instantiate(puce);
+			PuceSelection itemPuce = Instantiate(puce);
 			itemPuce.transform.parent = gridPuce.transform;
 			itemPuce.transform.localScale = Vector3.one;
 			itemPuce.set(i == index);
