@@ -187,7 +187,7 @@ public class BBA_Bloc {
 	public void OnSave (RawWriter  s) {
 		// From version 3 on, move2, spike and the tile list are only written for the kinds that
 		// use them.
-		bool bPost3 = BBA_LevelData.Version >= 3;
+		bool bPost3 = BBA_LevelData.Version >= BBA_LevelData.VERSION_3;
 		s.WriteInt32 (kind);
 		s.WriteVector3 (position);
 		s.WriteInt32 (subKind);
@@ -232,7 +232,7 @@ public class BBA_Bloc {
 	public void OnLoad (RawReader s) {
 		// Relies on BBA_LevelData.Version having been set from the file header before any block is
 		// read.
-		bool bPost3 = BBA_LevelData.Version >= 3;
+		bool bPost3 = BBA_LevelData.Version >= BBA_LevelData.VERSION_3;
 		kind = s.ReadInt32 ();
 		position = s.ReadVector3 ();
 		subKind = s.ReadInt32 ();
@@ -257,7 +257,7 @@ public class BBA_Bloc {
 				tiles [i].OnLoad (s);
 			}
 		}
-		if(BBA_LevelData.Version >= 1)
+		if(BBA_LevelData.Version >= BBA_LevelData.VERSION_1)
 		{
 			switchTimer = s.ReadInt32 () ;
 			if(switchTimer == 0)

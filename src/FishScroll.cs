@@ -109,50 +109,49 @@ public class FishScroll
         {
             return;
         }
-        // Cases 0 to 3 match MODE_HIDDEN, MODE_POPIN, MODE_IDLE and MODE_POPOUT. In each timed
-        // phase, factor counts seconds from 0 up to 1.
+        // In each timed phase, factor counts seconds from 0 up to 1.
         switch (FishScroll.mode)
         {
-            case 0:
+            case MODE_HIDDEN:
                 if (FishScroll.queue.Count > 0)
                 {
                     FishScroll.container.SetActive(true);
                     FishScroll.actualString = (string) FishScroll.queue.Pop();
-                    FishScroll.mode = 1;
+                    FishScroll.mode = MODE_POPIN;
                     FishScroll.label.text = FishScroll.actualString;
                     FishScroll.factor = 0f;
                 }
                 break;
             
-            case 1:
+            case MODE_POPIN:
                 FishScroll.factor += Time.deltaTime;
                 // Eases in as 1-(1-t)^4. At t=0.5 this gives 0.9375, so x is -396+396*0.9375 =
                 // -24.75.
                 FishScroll.container.transform.localPosition = new Vector3(Lerp(FishScroll.popStart, FishScroll.popEnd, FishScroll.getDecelerateInterpolation(FishScroll.factor, 2f)), FishScroll.top, FishScroll.zOrder);
                 if (FishScroll.factor >= 1f)
                 {
-                    FishScroll.mode = 2;
+                    FishScroll.mode = MODE_IDLE;
                     FishScroll.factor = 0f;
                 }
                 break;
             
-            case 2:
+            case MODE_IDLE:
                 FishScroll.factor += Time.deltaTime;
                 if (FishScroll.factor >= 1f)
                 {
-                    FishScroll.mode = 3;
+                    FishScroll.mode = MODE_POPOUT;
                     FishScroll.factor = 0f;
                 }
                 break;
             
-            case 3:
+            case MODE_POPOUT:
                 FishScroll.factor += Time.deltaTime;
                 // Eases out as t^4. At t=0.5 this gives 0.0625, so x is 0-396*0.0625 = -24.75.
                 FishScroll.container.transform.localPosition = new Vector3(Lerp(FishScroll.popEnd, FishScroll.popStart, FishScroll.getAccelerateInterpolation(FishScroll.factor, 2f)), FishScroll.top, FishScroll.zOrder);
                 if (FishScroll.factor >= 1f)
                 {
                     FishScroll.container.SetActive(false);
-                    FishScroll.mode = 0;
+                    FishScroll.mode = MODE_HIDDEN;
                     FishScroll.factor = 0f;
                     // Clearing this lets the same message be queued again once it has left.
                     FishScroll.actualString = null;

@@ -25,11 +25,10 @@ public class LevelLoader
 	private static List<BBA_Switch> switches;
 	private static Dictionary<string, Sprite> cachedSprites;
 	/// <summary>
-	/// Indexed by block kind, 28 slots to match BBA_Bloc.NB_ITEMS; accumulated across loads and
-	/// never reset here.
+	/// Indexed by block kind; accumulated across loads and never reset here.
 	/// </summary>
-	private static float[] timePerItem = new float[28];
-	private static int[] countPerItem = new int[28];
+	private static float[] timePerItem = new float[BBA_Bloc.NB_ITEMS];
+	private static int[] countPerItem = new int[BBA_Bloc.NB_ITEMS];
 
 	/// <summary>
 	/// Caches sprites per name; a cached null entry is looked up again through the spawner and
@@ -278,10 +277,10 @@ public class LevelLoader
 		case BBA_Bloc.WALL:
 		case BBA_Bloc.BACKGROUND:
 		case BBA_Bloc.INVISIBLE_WALL:
-			// Flag 2 marks invisible-wall tiles and flag 1 marks lava tiles; 0 is the default.
+			// Invisible-wall tiles are flagged; lava tiles get their own flag below.
 			int flag = 0 ;
 			if(data.kind == BBA_Bloc.INVISIBLE_WALL)
-				flag = 2;
+				flag = InfoTiles.VISIBLE_QUAND_PAS_JOUEUR;
 			for (int j = 0; j < data.tiles.Length; j++) {
 				InfoTiles t = MakeTile (data.tiles [j]);
 				t.movingProperty = move1;
@@ -465,7 +464,7 @@ public class LevelLoader
 			break;
 		case BBA_Bloc.LAVA:
 			InfoTiles tl = MakeTile (col, row, data.tile);
-			tl.flag = 1 ;
+			tl.flag = InfoTiles.LAVE ;
 			q.AddTile (tl);
 			if (data.collidable.isCollider) {
 				InfoTerrainColliders cl = MakeCollider (data.collidable);
@@ -563,8 +562,8 @@ public class LevelLoader
 
 	private static MoveProperty MakeMove (Movable m)
 	{
-		// Style 0 means no movement, and the null result is passed through as the moving property.
-		if (m.style == 0)
+		// No movement gives null, which is passed through as the moving property.
+		if (m.style == Movable.NOT)
 			return null;
 		MoveProperty p = new MoveProperty ();
 		// The stored flag is inverted, and the linear start is negated; circle mode keeps both
@@ -575,13 +574,13 @@ public class LevelLoader
 		p.speed = m.speed;
 		p.timeWait = m.timeWait;
 		switch (m.style) {
-		case 1:
+		case Movable.HORIZONTAL:
 			p.mode = ModeMove.Horizontal;
 			break;
-		case 2:
+		case Movable.VERTICAL:
 			p.mode = ModeMove.Vertical;
 			break;
-		case 3:
+		case Movable.CIRCLE:
 			p.mode = ModeMove.Circle;
 			p.moveFrom = m.from;
 			p.moveTo = m.to;

@@ -451,9 +451,9 @@ public class Spawner : MonoBehaviour
 
         }
 
-        // Flag bit 2 marks a smoke tile, pushed 1500 units forward; other tiles get a fixed depth
-        // and ignore the z they were given.
-        if ((v.flag & 2) != 0)
+        // A smoke tile is pushed 1500 units forward; other tiles get a fixed depth and ignore the z
+        // they were given.
+        if ((v.flag & InfoTiles.VISIBLE_QUAND_PAS_JOUEUR) != 0)
         {
             v.z -= 1500;
         }
@@ -498,16 +498,16 @@ public class Spawner : MonoBehaviour
             ff.colorEnd = Color.yellow;
         }
 
-        if ((v.flag & 2) != 0)
+        if ((v.flag & InfoTiles.VISIBLE_QUAND_PAS_JOUEUR) != 0)
         {
             TileFumee.all.Add(g);
             TileFumee.allGroupNumber.Add(v.group);
             s.sortingLayerID = SortingLayer.NameToID("fumee");
         }
 
-        if ((v.flag & 1) != 0)
+        if ((v.flag & InfoTiles.LAVE) != 0)
         {
-            // Flag bit 1 adds the lava animation; the copy taken from the prefab was removed above
+            // The lava flag adds the animation; the copy taken from the prefab was removed above
             // so that only flagged tiles animate.
             g.AddComponent<LaveAnim>();
         }

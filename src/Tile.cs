@@ -200,7 +200,7 @@ public class Tile {
         s.WriteSingle(height);
         // group is only written for level data of version 2 or higher; the same check in OnLoad
         // keeps older files readable.
-        if (BBA_LevelData.Version >= 2) {
+        if (BBA_LevelData.Version >= BBA_LevelData.VERSION_2) {
             s.WriteInt32(group);
         }
     }
@@ -212,7 +212,7 @@ public class Tile {
         z = s.ReadSingle();
         width = s.ReadSingle();
         height = s.ReadSingle();
-        if (BBA_LevelData.Version >= 2) {
+        if (BBA_LevelData.Version >= BBA_LevelData.VERSION_2) {
             group = s.ReadInt32();
         }
     }
