@@ -42,7 +42,7 @@ public class LevelLoader
 		Sprite s ;
 		bool alreadyInDict = cachedSprites.TryGetValue (name, out s) ;
 		if (s == null) {
-			s = q.SpriteBy (name);
+			s = spawner.SpriteBy (name);
 			if(alreadyInDict)
 				cachedSprites.Remove(name);
 			cachedSprites.Add(name, s);
@@ -57,7 +57,7 @@ public class LevelLoader
 	
 	}
 
-	private static Spawner q;
+	private static Spawner spawner;
 	private static BBA_LevelData lvl;
 
 	/// <summary>
@@ -99,13 +99,13 @@ public class LevelLoader
 		for (int j = 0; j < ground.tiles.Length; j++) {
 			InfoTiles t = MakeTile (ground.tiles [j]);
 			t.movingProperty = p;
-			q.AddTile (t);
+			spawner.AddTile (t);
 		}
 		if (ground.collidable.isCollider) {
 			InfoTerrainColliders c = MakeCollider (ground.collidable);
 			c.kind = KindCollider.Mur;
 			c.movingProperty = p;
-			q.AddCollider (c);
+			spawner.AddCollider (c);
 		}
 	}
 
@@ -131,7 +131,7 @@ public class LevelLoader
 		int col = (int)data.position.x;
 		int row = (int)data.position.y;
 		int dir = Dir(data.direction);
-		SwitchScript s = q.addSwitch(col, row, dir);
+		SwitchScript s = spawner.addSwitch(col, row, dir);
 		BBA_Switch onSwitch = new BBA_Switch{
 			x 			= x,
 			y 			= y,
@@ -173,11 +173,11 @@ public class LevelLoader
 		// top.
 		Childicide(GameObject.Find ("Graphic"));
 		Childicide(GameObject.Find ("Physic"));
-		q = go.GetComponent<Spawner> ();
-		if (q == null) {
+		spawner = go.GetComponent<Spawner> ();
+		if (spawner == null) {
 			throw new System.Exception ("Script not found");
 		}
-		q.lcolliders.Clear ();
+		spawner.lcolliders.Clear ();
 		// Cleared so switches from the previous level are not reused by coordinate.
 		switches = null;
 
@@ -285,51 +285,51 @@ public class LevelLoader
 				InfoTiles t = MakeTile (data.tiles [j]);
 				t.movingProperty = move1;
 				t.flag = flag;
-				q.AddTile (t);
+				spawner.AddTile (t);
 			}
 			if (data.collidable.isCollider) {
 				InfoTerrainColliders c = MakeCollider (data.collidable);
 				c.kind = KindCollider.Mur;
 				c.movingProperty = move1;
-				q.AddCollider (c);
+				spawner.AddCollider (c);
 			}
 			break;
 		case BBA_Bloc.HEART:
-			q.AddCoeur (new InfoCoeur{ 
+			spawner.AddCoeur (new InfoCoeur{ 
 				x = col,
 				y = row,
 			});
 			break;
 		case BBA_Bloc.KEY:
-			q.AddCle (new InfoCle{
+			spawner.AddCle (new InfoCle{
 				x = col,
 				y = row,
 			});
 			break;
 		case BBA_Bloc.COIN:
-			q.AddCoin (new InfoCoins{
+			spawner.AddCoin (new InfoCoins{
 				x = col,
 				y = row
 			});
 			break;
 		case BBA_Bloc.ARTEFACT:
-			q.AddArtefact (new InfoArtefact{
+			spawner.AddArtefact (new InfoArtefact{
 				x = col,
 				y = row
 			});
 			break;
 		case BBA_Bloc.BUBBLE_BLAST:
-			q.Spawn (col, row) ;
+			spawner.Spawn (col, row) ;
 			break;
 		case BBA_Bloc.CHECKPOINT:
 			// Objects added to asList are the ones a linked switch can drive.
-			asList.Add (q.AddCheckPoint (move1, col, row, data.checkpointOrder));
+			asList.Add (spawner.AddCheckPoint (move1, col, row, data.checkpointOrder));
 			break;
 		case BBA_Bloc.THE_END:
-			asList.Add (q.AddDrapeauFin (move1, col, row));
+			asList.Add (spawner.AddDrapeauFin (move1, col, row));
 			break;
 		case BBA_Bloc.LAVA_BALL:
-			q.AddFireBall(new InfoFireBall{
+			spawner.AddFireBall(new InfoFireBall{
 				x = col, 
 				y = row,
 				s = SpriteBy("fireball"),
@@ -347,17 +347,17 @@ public class LevelLoader
 				s_close = SpriteBy (isDoor ? "door_close" : "trap_close"),
 				movingProperty = move1
 			};
-			asList.Add (q.AddPorte (p));
+			asList.Add (spawner.AddPorte (p));
 			break;
 		case BBA_Bloc.CRATE:
 		case BBA_Bloc.BLOC_MOVE:
 			InfoTiles tt = MakeTile (data.tile);
 			tt.movingProperty = move1;
-			asList.Add (q.AddTile (tt));
+			asList.Add (spawner.AddTile (tt));
 			InfoTerrainColliders c1 = MakeCollider (data.collidable);
 			c1.kind = KindCollider.Mur ;
 			c1.movingProperty = move1 ;
-			asList.Add (q.AddCollider (c1));
+			asList.Add (spawner.AddCollider (c1));
 			break;
 		case BBA_Bloc.SPIKE_DOWN:
 			int dx, dy;
@@ -390,9 +390,7 @@ public class LevelLoader
 			pic.s = SpriteBy ("pi_1");
 			pic.s2 = SpriteBy ("pi_2");
 			pic.movingProperty = move1;
-			PicScript pic_;
-			pic_ = q.AddPic (pic);
-			asList.Add (pic_);
+			asList.Add (spawner.AddPic (pic));
 			break;
 		case BBA_Bloc.SQUARE:
 		case BBA_Bloc.SQUARE_ROCK:
@@ -424,16 +422,16 @@ public class LevelLoader
 			info.movingProperty1 = move1;
 			info.movingProperty2 = MakeMove (data.move2);
 			info.chapeauID = (data.kind == BBA_Bloc.RECTANGLE_HAT ? 1 : 0);
-			asList.Add (q.AddEnnemi (info));
+			asList.Add (spawner.AddEnnemi (info));
 			break;
 		case BBA_Bloc.PLATFORM:
 			InfoTiles tp = MakeTile (col, row, data.tile);
 			tp.movingProperty = move1;
-			asList.Add (q.AddTile (tp));
+			asList.Add (spawner.AddTile (tp));
 			if (data.collidable.isCollider) {
 				InfoTerrainColliders cp = MakeCollider (data.collidable);
 				cp.movingProperty = move1;
-				asList.Add (q.AddCollider (cp));
+				asList.Add (spawner.AddCollider (cp));
 			}
 			break;
 		case BBA_Bloc.PLATFORM_BREAK:
@@ -460,21 +458,21 @@ public class LevelLoader
 				collider = pb1,
 				tiles    = lt
 			};
-			q.AddFriable (f);
+			spawner.AddFriable (f);
 			break;
 		case BBA_Bloc.LAVA:
 			InfoTiles tl = MakeTile (col, row, data.tile);
 			tl.flag = InfoTiles.LAVE ;
-			q.AddTile (tl);
+			spawner.AddTile (tl);
 			if (data.collidable.isCollider) {
 				InfoTerrainColliders cl = MakeCollider (data.collidable);
 				cl.kind = KindCollider.Lave ;
 				cl.movingProperty = null ;
-				q.AddCollider (cl);
+				spawner.AddCollider (cl);
 			}
 			break;
 		default:
-			q.AddTile (MakeTile (col, row, data.tile));
+			spawner.AddTile (MakeTile (col, row, data.tile));
 			break;
 		// Switches place nothing here; SwitchAt creates them only when a target refers to them.
 		case BBA_Bloc.SWITCH:

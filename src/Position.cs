@@ -146,14 +146,11 @@ public class Position : MonoBehaviourSwitchActivable{
 	private void Update () {
 		if (GameManager.instance.HACK) {
 
-			bool res1 = movingProperty1 == null ; 
-			bool res2 = movingProperty2 == null;
-
-			if (!res1) {
+			if (movingProperty1 != null) {
 				movingProperty1.time.Reset (false);
 			} 
 
-			if (!res2) {
+			if (movingProperty2 != null) {
 				movingProperty2.time.Reset (false);
 			}
 		}
@@ -161,12 +158,9 @@ public class Position : MonoBehaviourSwitchActivable{
 	}
 
 	private void FixedUpdate () {
-		bool res1 = movingProperty1 == null ; 
-		bool res2 = movingProperty2 == null;
-
-		if(!res1){
+		if(movingProperty1 != null){
 			movingProperty1.testPause();
-		}if(!res2){
+		}if(movingProperty2 != null){
 			movingProperty2.testPause();
 		}
 		if (InRange ()) {
@@ -210,16 +204,13 @@ public class Position : MonoBehaviourSwitchActivable{
 	}
 
 	private void FixedUpd(){
-		bool res1 = movingProperty1 == null ; 
-		bool res2 = movingProperty2 == null;
-
 		// Offsets are added to the stored base x and y each step, never to the current transform,
 		// so there is no drift.
 		float posx = x;
 		float posy = y;
 
 		//AU PREMIER MOUVEMENT
-		if (!res1){
+		if (movingProperty1 != null){
 			if (movingProperty1.mode == ModeMove.Vertical){
 				posy = posy + mv(movingProperty1);
 			}
@@ -233,7 +224,7 @@ public class Position : MonoBehaviourSwitchActivable{
 			}
 		}
 		//AU 2E MOUVEMENT ON RAJOUTE
-		if (!res2){
+		if (movingProperty2 != null){
 			if (movingProperty2.mode == ModeMove.Vertical){
 				posy = posy + mv(movingProperty2);
 			}
