@@ -46,13 +46,13 @@ public class BBA_LevelData {
 				nbSwitch++ ;
 			}
 		}
-		int nbCheckPoint = 0 ;
+		int nbPlatformBreak = 0 ;
 		for(int i = 0; i < total; i++)
 		{
 			if(blocs[i].kind == BBA_Bloc.PLATFORM_BREAK)
 			{
 				blocs[i].OnSave (s);
-				nbCheckPoint++ ;
+				nbPlatformBreak++ ;
 			}
 		}
 		for(int i = 0; i < total; i++)

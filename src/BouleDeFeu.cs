@@ -9,7 +9,7 @@ public class BouleDeFeu : MonoBehaviour
 
     const int NPARTICULES = 4;
     BouleDeFeu[] small;
-    private const int constant = 400;
+    private const int cycle = 400;
     public float scaleY;
     public float baseScale = 1;
     SpriteRenderer sr;
@@ -77,7 +77,7 @@ public class BouleDeFeu : MonoBehaviour
             Vector3 actualD = this.transform.position - last;
             // The facing flips every 200 ms: (ms - dx) mod 400 above 200 gives -1. At t = 1.25 s
             // with dx 0, 1250 mod 400 = 50, so 1.
-            int dir = (((actualTime * 1000 - actualD.x) % constant) > (constant / 2)) ? (-1) : (1);
+            int dir = (((actualTime * 1000 - actualD.x) % cycle) > (cycle / 2)) ? (-1) : (1);
 
             // exs starts at 0, so the first step always sets the scale.
             if (exs != dir)

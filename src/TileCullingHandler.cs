@@ -10,23 +10,23 @@ public class TileCullingHandler
 	static int maxTourniquet = 8;
 	
 	static int _th;
-	static Vector3 _v1;
-	static Vector3 _v2;
+	static Vector3 _screenCenter;
+	static Vector3 _screenCorner;
 	static float _vpLeft,_vpRight,_vpTop,_vpBottom;
-	static Camera _cm;
+	static Camera _camera;
 	
-	static GameObject _gr;
+	static GameObject _graphic;
 	
-	static Transform[] _sp;
+	static Transform[] _tiles;
 	static float[] _px1;
 	static float[] _py1;
 	static float[] _px2;
 	static float[] _py2;
 	static int[] _tourniquet;
 	
-	static bool[] _st;
+	static bool[] _shown;
 	
-	static bool _ld;
+	static bool _initialized;
 	
 	static int actualTourniquet=0;
 	
@@ -35,22 +35,22 @@ public class TileCullingHandler
 		
 	public static void Initialize()
 	{
-		_ld=false;
+		_initialized=false;
 		
-		_cm=Camera.main;
+		_camera=Camera.main;
 		
-		_gr=GameObject.Find("Graphic");
-		if(_gr==null)
+		_graphic=GameObject.Find("Graphic");
+		if(_graphic==null)
 			return;
 		
-		Transform tr = _gr.transform;
+		Transform tr = _graphic.transform;
 		int cc = tr.childCount;
-		_st = new bool[cc];
+		_shown = new bool[cc];
 		_px1 = new float[cc];
 		_py1 = new float[cc];
 		_px2 = new float[cc];
 		_py2 = new float[cc];
-		_sp = new Transform[cc];
+		_tiles = new Transform[cc];
 		_tourniquet = new int[cc];
 		
 		int tourniquet=0;
@@ -63,16 +63,16 @@ public class TileCullingHandler
 			if(tr.GetChild(i).GetComponent<SpriteRenderer>().sprite.name.StartsWith("spr_tuto"))
 				continue;
 			
-			_sp[i]=tr.GetChild(i);
-			_sp[i].gameObject.SetActive(false);
+			_tiles[i]=tr.GetChild(i);
+			_tiles[i].gameObject.SetActive(false);
 			
-			Vector3 p = _sp[i].position;
+			Vector3 p = _tiles[i].position;
 			// Bounds use localScale as a half-size; a tile at x=10 with scale 2 spans 8 to 12.
-			_px1[i]=p.x-_sp[i].localScale.x;
-			_px2[i]=p.x+_sp[i].localScale.x;
-			_py1[i]=p.y-_sp[i].localScale.y;
-			_py2[i]=p.y+_sp[i].localScale.y;
-			_st[i]=false;
+			_px1[i]=p.x-_tiles[i].localScale.x;
+			_px2[i]=p.x+_tiles[i].localScale.x;
+			_py1[i]=p.y-_tiles[i].localScale.y;
+			_py2[i]=p.y+_tiles[i].localScale.y;
+			_shown[i]=false;
 			// Batches are dealt round-robin, so with 8 batches tile k goes to batch k%8 among the
 			// non-skipped tiles.
 			_tourniquet[i]=tourniquet;
@@ -82,27 +82,27 @@ public class TileCullingHandler
 				tourniquet=0;
 		}
 		
-		float near = _cm.nearClipPlane+0.1f;
+		float near = _camera.nearClipPlane+0.1f;
 		// The screen center and corner are projected just past the near plane; their difference
 		// gives the half-extent of the view in world units.
-		_v1 = new Vector3(Screen.width / 2f, Screen.height/2f, near);
-		_v2 = new Vector3(Screen.width, Screen.height, near);
+		_screenCenter = new Vector3(Screen.width / 2f, Screen.height/2f, near);
+		_screenCorner = new Vector3(Screen.width, Screen.height, near);
 		
-		_ld=true;
+		_initialized=true;
 	}
 	
 	public static void LateUpd()
 	{
-		if(!_ld)
+		if(!_initialized)
 			return;
 		
-		if(_cm==null)
+		if(_camera==null)
 			return;
 		
 		float xr = 2;// marge minimum pour l'affichage d'une tuile, requis pour rafraichisement correct des murs vitres
 		
-		Vector3 center = _cm.ScreenToWorldPoint(_v1); 
-		Vector3 extents = _cm.ScreenToWorldPoint(_v2)-center;
+		Vector3 center = _camera.ScreenToWorldPoint(_screenCenter); 
+		Vector3 extents = _camera.ScreenToWorldPoint(_screenCorner)-center;
 		_vpLeft = center.x - extents.x-xr;
 		_vpTop = center.y - extents.y-xr; _vpTop-=3; // on rajoute une marge car la camera reste descendue un peu de temps lors du mort du personnage, et le cc a les yeux plus haut
 		_vpRight = center.x + extents.x+xr;
@@ -114,30 +114,30 @@ public class TileCullingHandler
 		if(actualTourniquet>=maxTourniquet)
 			actualTourniquet=0;
 		
-		for(int i=0;i<_sp.Length;i++)
+		for(int i=0;i<_tiles.Length;i++)
 		{
 			if(_tourniquet[i]!=actualTourniquet)
 				continue;
 			
-			t = _sp[i];
+			t = _tiles[i];
 			if(t==null)
 				continue;
 			
 			// A tile counts as visible if its box overlaps the widened view rectangle at all.
 			if(_px2[i]<_vpLeft || _px1[i]>_vpRight || _py2[i]<_vpTop || _py1[i]>_vpBottom)
 			{
-				// _st remembers the last state so SetActive is only called on a change.
-				if(_st[i])
+				// _shown remembers the last state so SetActive is only called on a change.
+				if(_shown[i])
 				{
-					_st[i]=false;
+					_shown[i]=false;
 					t.gameObject.SetActive(false);
 				}
 			}
 			else
 			{
-				if(!_st[i])
+				if(!_shown[i])
 				{
-					_st[i]=true;
+					_shown[i]=true;
 					t.gameObject.SetActive(true);
 				}
 			}
