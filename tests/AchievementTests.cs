@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using GS = AndroidPlugin.GameServices;
 
-// Job 22: achievements, and the banner (FishScroll) queue the game's messages go through.
+// Achievements, and the banner (FishScroll) queue the game's messages go through.
 public class AchievementTests
 {
 	static bool Has(ACH a) => ManagerAch.instance.getAchsForCloud()[(int)a] == '1';

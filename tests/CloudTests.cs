@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using GS = AndroidPlugin.GameServices;
 
-// Job 23: progress streams to the cloud after a level and comes back merged.
+// Progress streams to the cloud after a level and comes back merged.
 public class CloudTests
 {
 	[Fact]

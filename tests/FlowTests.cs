@@ -3,7 +3,8 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Jobs 16 to 21 in level 1-1 as the host builds it; far pieces are reached by placing the hero.
+// Switches, platforms, checkpoints, finishing, game over, pause, controls and smoke walls in level 1-1
+// as the host builds it; far pieces are reached by placing the hero.
 public class FlowTests
 {
 	internal static void At(float x, float y) { PlayerControl.instance.transform.position = new Vector3(x, y, 0f); }

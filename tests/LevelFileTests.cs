@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 24: the level file format through BBA_LevelData.OnSave/OnLoad, RawWriter and RawReader.
+// The level file format through BBA_LevelData.OnSave/OnLoad, RawWriter and RawReader.
 public class LevelFileTests
 {
 	static byte[] Save(BBA_LevelData level)

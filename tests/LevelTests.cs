@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Jobs 11 to 15 in level 1-1 (map in the brief): building, moving, collecting, firing, getting hurt.
+// Level 1-1 as the host builds it: building, moving, collecting, firing, getting hurt.
 public class LevelTests
 {
 	static PlayerControl Hero => PlayerControl.instance;

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Rules under jobs 11 to 16: LevelLoader's errors, the Position/MoveProperty cycles, the spikes' phases.
+// The rules under building and moving: LevelLoader's errors, the Position/MoveProperty cycles, the spikes' phases.
 public class MotionRuleTests
 {
 	[Fact]

@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using Q = AndroidPlugin.GameServices.Quests;
 
-// Jobs 7 (links and social) and 8 (game services), and what the services hand back to the game.
+// Links and social, game services, and what the services hand back to the game.
 public class ServicesTests
 {
 	[Fact]

@@ -4,7 +4,7 @@ using ELLEDEX.PluginProps;
 using UnityEngine;
 using Xunit;
 
-// Jobs 5 (shop), 25 (purchases) and 6 (settings), and the rules of buying and of the remove-ads check.
+// The shop, purchases and settings, and the rules of buying and of the remove-ads check.
 public class ShopTests
 {
 	static int Coins => VarsManager.Instance.getCoins();

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// SoundManager's rules under the jobs' sounds: fading in, sounds on an object, pausing and resuming.
+// SoundManager's rules under the game's sounds: fading in, sounds on an object, pausing and resuming.
 public class SoundTests
 {
 	static SoundManager Sm => SoundManager.Instance;
